@@ -1,0 +1,28 @@
+using System.IO;
+using System.Runtime.InteropServices;
+using Beltaro.Etl.Integration.Interfaces;
+using Beltaro.Etl.Integration.Util;
+
+namespace Beltaro.Etl.Integration.Services
+{
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    public class JsonServices : IJsonServices
+    {
+        /// <summary>
+        /// The json argument is not read. The result depends only on whether
+        /// Beltaro_ETL_RetornoTrue.txt exists in the temp folder.
+        /// </summary>
+        public bool SendJson(string json)
+        {
+            var exist = File.Exists(Path.GetTempPath() + "\\Beltaro_ETL_RetornoTrue.txt");
+            return exist;
+        }
+
+        public string GenerateJson(object objectClass)
+        {
+            // Data-contract serialization; a null objectClass throws.
+            var retorno = objectClass.AsJson();
+            return retorno;
+        }
+    }
+}
