@@ -15,7 +15,6 @@ namespace Beltaro.Etl.Integration
     /// Processa a requisição para a API de carga
     /// </summary>
     [ClassInterface(ClassInterfaceType.AutoDual)]
-    [DataContract]
     public class Request : ConfigCargaEx
     {
         private string _sError;

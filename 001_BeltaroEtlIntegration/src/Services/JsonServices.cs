@@ -14,7 +14,7 @@ namespace Beltaro.Etl.Integration.Services
         /// </summary>
         public bool SendJson(string json)
         {
-            var exist = File.Exists(Path.GetTempPath() + "\\Beltaro_ETL_RetornoTrue.txt");
+            var exist = File.Exists(Path.Combine(Path.GetTempPath(), "Beltaro_ETL_RetornoTrue.txt"));
             return exist;
         }
 
