@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using Beltaro.Etl.Integration.Util;
 
 namespace PriviNia.Business.Promotion
 {
