@@ -4,9 +4,10 @@
 set -euo pipefail
 cd "$(dirname "$0")/../.."
 PORT=${PORT:-18733}
-dotnet build -v q -nologo stubs/PromotionService/PromotionService.csproj >/dev/null
-dotnet build -v q -nologo examples/Promotion/Promotion.csproj >/dev/null
 log=$(mktemp)
+for p in stubs/PromotionService/PromotionService.csproj examples/Promotion/Promotion.csproj; do
+  dotnet build -v q -nologo "$p" >"$log" || { cat "$log"; exit 1; }
+done
 mono stubs/PromotionService/bin/Debug/net48/PromotionService.exe "$PORT" >"$log" &
 stub=$!
 trap 'kill $stub; rm -f "$log"' EXIT
