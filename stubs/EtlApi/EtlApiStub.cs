@@ -8,7 +8,7 @@ using System.Net;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
-namespace Beltaro.Stubs.EtlApi
+namespace Stubs
 {
     public static class EtlApiStub
     {

@@ -8,7 +8,7 @@ using Beltaro.Etl.Integration;
 using Beltaro.Etl.Integration.Model;
 using Beltaro.Etl.Integration.Services;
 using Beltaro.Etl.Integration.Util;
-using Beltaro.Stubs.EtlApi;
+using Stubs;
 using Xunit;
 
 namespace Beltaro.Tests.Etl
