@@ -10,7 +10,7 @@ servico=stubs/BlocoXService/bin/Debug/net48/BlocoXService.exe
 mono $servico certificado
 mono $servico $porta & pid=$!
 trap 'kill $pid' EXIT
-until (echo >/dev/tcp/127.0.0.1/$porta) 2>/dev/null; do sleep 0.2; done
+until (echo >/dev/tcp/127.0.0.1/$porta) 2>/dev/null; do kill -0 $pid; sleep 0.2; done
 for tipo in reducaoz estoque; do
   echo "== $tipo"
   arquivo=examples/BlocoX/ReducaoZ.xml; [ $tipo = estoque ] && arquivo=examples/BlocoX/Estoque.xml
