@@ -13,7 +13,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 
-namespace Stubs.SqlServer
+namespace SqlServer
 {
     public static class Servidor
     {
