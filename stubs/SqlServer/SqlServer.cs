@@ -163,7 +163,7 @@ namespace SqlServer
             } while (enviado < dados.Length);
         }
 
-        /// <summary>Reads an RPC to sp_executesql: the statement and the named parameters (character types only).</summary>
+        /// <summary>Reads an RPC to sp_executesql: the statement and the named parameters (NVARCHAR and NCHAR only).</summary>
         static string LerRpc(byte[] d, Dictionary<string, string> parametros)
         {
             int p = BitConverter.ToInt32(d, 0);
@@ -178,26 +178,11 @@ namespace SqlServer
                 byte tipoDado = d[p];
                 if (tipoDado != 0xE7 && tipoDado != 0xEF)
                     throw new NotSupportedException("Parameter type 0x" + tipoDado.ToString("X2") + " is not supported.");
-                int maximo = BitConverter.ToUInt16(d, p + 1);
-                p += 8;
-                var valor = new MemoryStream();
-                if (maximo == 0xFFFF) // PLP: total length, then chunks up to a zero-length one
-                {
-                    bool nulo = BitConverter.ToInt64(d, p) == -1;
-                    p += 8;
-                    for (int n; !nulo && (n = BitConverter.ToInt32(d, p)) > 0; p += n)
-                        valor.Write(d, p += 4, n);
-                    p += nulo ? 0 : 4;
-                }
-                else
-                {
-                    int n = BitConverter.ToUInt16(d, p);
-                    p += 2;
-                    if (n != 0xFFFF)
-                        valor.Write(d, p, n);
-                    p += n == 0xFFFF ? 0 : n;
-                }
-                valores.Add(Encoding.Unicode.GetString(valor.ToArray()));
+                if (BitConverter.ToUInt16(d, p + 1) == 0xFFFF)
+                    throw new NotSupportedException("(max) parameters are not supported.");
+                int n = BitConverter.ToUInt16(d, p + 8);
+                valores.Add(n == 0xFFFF ? "" : Encoding.Unicode.GetString(d, p + 10, n));
+                p += 10 + (n == 0xFFFF ? 0 : n);
                 if (nome.Length > 0)
                     parametros[nome] = valores.Last();
             }
