@@ -19,6 +19,20 @@ namespace AlbeTor
             Close();
         }
 
+        /// <summary>
+        /// Mono disables a form that was shown before it is shown modally (Direcao_OnDisplayErro
+        /// shows, hides and then opens the same form as a dialog); a dialog must take input.
+        /// </summary>
+        protected override void OnVisibleChanged(System.EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+
+            if (Visible && Modal)
+            {
+                Enabled = true;
+            }
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);

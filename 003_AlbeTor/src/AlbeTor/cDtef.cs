@@ -527,13 +527,14 @@ namespace AlbeTor
             }
                 
             // The callbacks are registered and the GCHandles allocated on every call that passes
-            // this point, even when the library was already loaded. Repeated calls keep adding the
-            // handler to each event and allocating new handles; the finalizer frees only the last
-            // handle of each kind.
+            // this point, even when the library was already loaded. Each event is assigned its
+            // handler, so it holds it once whatever the number of calls (a delegate holding it twice
+            // would run every screen twice, and Mono cannot marshal it); the finalizer frees only
+            // the last handle of each kind.
             if (getSemTelas())
             {
                 RegPDVProcessaMensagens setaProcessaMensagens = (RegPDVProcessaMensagens)GetDelegateFromDLL("RegPDVProcessaMensagens", typeof(RegPDVProcessaMensagens));
-                OnProcessaMensagens += Direcao_OnProcessaMensagens;
+                OnProcessaMensagens = Direcao_OnProcessaMensagens;
                 setaProcessaMensagens(OnProcessaMensagens);
                 
                 // Each callback is registered twice: first with the bare event delegate, then
@@ -545,119 +546,119 @@ namespace AlbeTor
                 setaProcessaMensagens((pCallBackProcessaMensagens)gcHandleProcessaMensagem.Target);
 
                 RegPDVDisplayTerminal setaDisplayTerminal = (RegPDVDisplayTerminal)GetDelegateFromDLL("RegPDVDisplayTerminal", typeof(RegPDVDisplayTerminal));
-                OnDisplayTerminal += Direcao_OnDisplayTerminal;
+                OnDisplayTerminal = Direcao_OnDisplayTerminal;
                 setaDisplayTerminal(OnDisplayTerminal);
                 
                 gcHandleDisplayTerminal = GCHandle.Alloc(OnDisplayTerminal);
                 setaDisplayTerminal((pCallBackDisplayTerminal)gcHandleDisplayTerminal.Target);
 
                 RegPDVMensagemAlerta setaMensagemAlerta = (RegPDVMensagemAlerta)GetDelegateFromDLL("RegPDVMensagemAlerta", typeof(RegPDVMensagemAlerta));
-                OnMensagemAlerta += Direcao_OnMensagemAlerta;
+                OnMensagemAlerta = Direcao_OnMensagemAlerta;
                 setaMensagemAlerta(OnMensagemAlerta);
 
                 gcHandleMensagemAlerta = GCHandle.Alloc(OnMensagemAlerta);
                 setaMensagemAlerta((pCallBackMensagemAlerta)gcHandleMensagemAlerta.Target);
 
                 RegPDVSetaOperacaoCancelada setaOperacaoCancelada = (RegPDVSetaOperacaoCancelada)GetDelegateFromDLL("RegPDVSetaOperacaoCancelada", typeof(RegPDVSetaOperacaoCancelada));
-                OnSetaOperacaoCancelada += Direcao_OnSetaOperacaoCancelada;
+                OnSetaOperacaoCancelada = Direcao_OnSetaOperacaoCancelada;
                 setaOperacaoCancelada(OnSetaOperacaoCancelada);
                 
                 gcHandleSetaOperacaoCancelada = GCHandle.Alloc(OnSetaOperacaoCancelada);
                 setaOperacaoCancelada((pCallBackSetaOperacaoCancelada)gcHandleSetaOperacaoCancelada.Target);
 
                 RegPDVOperacaoCancelada operacaoCancelada = (RegPDVOperacaoCancelada)GetDelegateFromDLL("RegPDVOperacaoCancelada", typeof(RegPDVOperacaoCancelada));
-                OnOperacaoCancelada += Direcao_OnOperacaoCancelada;
+                OnOperacaoCancelada = Direcao_OnOperacaoCancelada;
                 operacaoCancelada(OnOperacaoCancelada);
                 
                 gcHandleOperacaoCancelada = GCHandle.Alloc(OnOperacaoCancelada);
                 operacaoCancelada((pCallBackOperacaoCancelada)gcHandleOperacaoCancelada.Target);
 
                 RegPDVPreviewComprovante setaPreviewComprovante = (RegPDVPreviewComprovante)GetDelegateFromDLL("RegPDVPreviewComprovante", typeof(RegPDVPreviewComprovante));
-                OnPreviewComprovante += Direcao_OnPreviewComprovante;                
+                OnPreviewComprovante = Direcao_OnPreviewComprovante;                
                 setaPreviewComprovante(OnPreviewComprovante);
 
                 gcHandlePreviewComprovante = GCHandle.Alloc(OnPreviewComprovante);
                 setaPreviewComprovante((pCallBackPreviewComprovante)gcHandlePreviewComprovante.Target);
 
                 RegPDVMensagemAdicional setaMensagemAdicional = (RegPDVMensagemAdicional)GetDelegateFromDLL("RegPDVMensagemAdicional", typeof(RegPDVMensagemAdicional));
-                OnMensagemAdicional += Direcao_OnMensagemAdicional;
+                OnMensagemAdicional = Direcao_OnMensagemAdicional;
                 setaMensagemAdicional(OnMensagemAdicional);
                 
                 gcHandleMensagemAdicional = GCHandle.Alloc(OnMensagemAdicional);
                 setaMensagemAdicional((pCallBackMensagemAdicional)gcHandleMensagemAdicional.Target);
 
                 RegPDVSolicitaConfirmacao solicitaConfirmacao = (RegPDVSolicitaConfirmacao)GetDelegateFromDLL("RegPDVSolicitaConfirmacao", typeof(RegPDVSolicitaConfirmacao));
-                OnSolicitaConfirmacao += Direcao_OnSolicitaConfirmacao;
+                OnSolicitaConfirmacao = Direcao_OnSolicitaConfirmacao;
                 solicitaConfirmacao(OnSolicitaConfirmacao);
                 
                 gcHandleSolicitaConfirmacao = GCHandle.Alloc(OnSolicitaConfirmacao);
                 solicitaConfirmacao((pCallBackSolicitaConfirmacao)gcHandleSolicitaConfirmacao.Target);
 
                 RegPDVEntraCartao setaPDVEntraCartao = (RegPDVEntraCartao)GetDelegateFromDLL("RegPDVEntraCartao", typeof(RegPDVEntraCartao));
-                OnEntraCartao += Direcao_OnEntraCartao;
+                OnEntraCartao = Direcao_OnEntraCartao;
                 setaPDVEntraCartao(OnEntraCartao);
                 
                 gcHandleEntraCartao = GCHandle.Alloc(OnEntraCartao);
                 setaPDVEntraCartao((pCallBackEntraCartao)gcHandleEntraCartao.Target);
 
                 RegPDVEntraDataValidade setaDataValidade = (RegPDVEntraDataValidade)GetDelegateFromDLL("RegPDVEntraDataValidade", typeof(RegPDVEntraDataValidade));
-                OnEntraDataValidade += Direcao_OnEntraDataValidade;
+                OnEntraDataValidade = Direcao_OnEntraDataValidade;
                 setaDataValidade(OnEntraDataValidade);
                 
                 gcHandleEntraDataValidade = GCHandle.Alloc(OnEntraDataValidade);
                 setaDataValidade((pCallBackEntraDataValidade)gcHandleEntraDataValidade.Target);
 
                 RegPDVEntraCodigoSeguranca setaCodigoSeguranca = (RegPDVEntraCodigoSeguranca)GetDelegateFromDLL("RegPDVEntraCodigoSeguranca", typeof(RegPDVEntraCodigoSeguranca));
-                OnEntraCodigoSeguranca += Direcao_OnEntraCodigoSeguranca;
+                OnEntraCodigoSeguranca = Direcao_OnEntraCodigoSeguranca;
                 setaCodigoSeguranca(OnEntraCodigoSeguranca);
                 
                 gcHandleEntraCodigoSeguranca = GCHandle.Alloc(OnEntraCodigoSeguranca);
                 setaCodigoSeguranca((pCallBackEntraCodigoSeguranca)gcHandleEntraCodigoSeguranca.Target);
 
                 RegPDVSelecionaOpcao setaSelecionaOpcao = (RegPDVSelecionaOpcao)GetDelegateFromDLL("RegPDVSelecionaOpcao", typeof(RegPDVSelecionaOpcao));
-                OnSelecionaOpcao += Direcao_OnSelecionaOpcao;
+                OnSelecionaOpcao = Direcao_OnSelecionaOpcao;
                 setaSelecionaOpcao(OnSelecionaOpcao);
                 
                 gcHandleSelecionaOpcao = GCHandle.Alloc(OnSelecionaOpcao);
                 setaSelecionaOpcao((pCallBackSelecionaOpcao)gcHandleSelecionaOpcao.Target);
 
                 RegPDVEntraValor entraValor = (RegPDVEntraValor)GetDelegateFromDLL("RegPDVEntraValor", typeof(RegPDVEntraValor));
-                OnEntraValor += Direcao_OnEntraValor;
+                OnEntraValor = Direcao_OnEntraValor;
                 entraValor(OnEntraValor);
                 
                 gcHandleEntraValor = GCHandle.Alloc(OnEntraValor);
                 entraValor((pCallBackEntraValor)gcHandleEntraValor.Target);
 
                 RegPDVEntraNumero entraNumero = (RegPDVEntraNumero)GetDelegateFromDLL("RegPDVEntraNumero", typeof(RegPDVEntraNumero));
-                OnEntraNumero += Direcao_OnEntraNumero;
+                OnEntraNumero = Direcao_OnEntraNumero;
                 entraNumero(OnEntraNumero);
                 
                 gcHandleEntraNumero = GCHandle.Alloc(OnEntraNumero);
                 entraNumero((pCallBackEntraNumero)gcHandleEntraNumero.Target);
 
                 RegPDVEntraString entraString = (RegPDVEntraString)GetDelegateFromDLL("RegPDVEntraString", typeof(RegPDVEntraString));
-                OnEntraString += Direcao_OnEntraString;
+                OnEntraString = Direcao_OnEntraString;
                 entraString(OnEntraString);
                 
                 gcHandleEntraString = GCHandle.Alloc(OnEntraString);
                 entraString((pCallBackEntraString)gcHandleEntraString.Target);
 
                 RegPDVEntraData entraData = (RegPDVEntraData)GetDelegateFromDLL("RegPDVEntraData", typeof(RegPDVEntraData));
-                OnEntraData += Direcao_OnEntraData;
+                OnEntraData = Direcao_OnEntraData;
                 entraData(OnEntraData);
                 
                 gcHandleEntraData = GCHandle.Alloc(OnEntraData);
                 entraData((pCallBackEntraData)gcHandleEntraData.Target);
 
                 RegPDVMensagem setaMensagem = (RegPDVMensagem)GetDelegateFromDLL("RegPDVMensagem", typeof(RegPDVMensagem));
-                OnMensagem += Direcao_OnMensagem;
+                OnMensagem = Direcao_OnMensagem;
                 setaMensagem(OnMensagem);
                 
                 gcHandleMensagem = GCHandle.Alloc(OnMensagem);
                 setaMensagem((pCallBackMensagem)gcHandleMensagem.Target);
 
                 RegPDVDisplayErro setaDisplayErro = (RegPDVDisplayErro)GetDelegateFromDLL("RegPDVDisplayErro", typeof(RegPDVDisplayErro));
-                OnDisplayErro += Direcao_OnDisplayErro;
+                OnDisplayErro = Direcao_OnDisplayErro;
                 setaDisplayErro(OnDisplayErro);
                 
                 gcHandleDisplayErro = GCHandle.Alloc(OnDisplayErro);
