@@ -22,6 +22,7 @@ namespace AlbeTor
                 BorderStyle = BorderStyle.None,
                 CellBorderStyle = DataGridViewCellBorderStyle.None,
                 Enabled = false,
+                AllowUserToAddRows = false,
                 AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells
             };
 

@@ -1682,6 +1682,7 @@ namespace AlbeTor
             // length.
             if (str.Length == 8) 
             {
+                e.Handled = true;
                 return;
             }
 
