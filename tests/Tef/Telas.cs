@@ -38,15 +38,19 @@ namespace Beltaro.Tests.Tef
             Instalar();
             var fila = new Queue<Action<Form>>(respostas);
             int sobras = 0;
+            var respondidas = new HashSet<Form>();
             using (var timer = new Timer { Interval = 50 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    Form tela = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None);
+                    Form tela = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !respondidas.Contains(f));
                     if (tela == null)
                     {
                         return;
                     }
+                    // A screen is answered once each time it is shown (cDtef shows some forms again).
+                    respondidas.Add(tela);
+                    tela.VisibleChanged += (o, a) => respondidas.Remove(tela);
                     if (fila.Count == 0)
                     {
                         sobras++;
