@@ -1683,6 +1683,7 @@ namespace AlbeTor
             // length.
             if (str.Length == 8) 
             {
+                e.Handled = true;
                 return;
             }
 
