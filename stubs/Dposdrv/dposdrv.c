@@ -193,7 +193,7 @@ static int pendente(void)
     int n = 0;
     if (st.situacao != PENDENTE)
         return OK;
-    snprintf(o, sizeof o, "(1,\"PDV 001) Controle %06d) Valor R$%s) Cartão %s)\")", st.controle, reais(st.valor), tipos[st.tipo]);
+    snprintf(o, sizeof o, "(1,\"PDV:001 Controle(%06d) Cartão(%s) Valor(%s)\")", st.controle, tipos[st.tipo], reais(st.valor));
     strcpy(r, pendentes);
     if (SelecionaOpcao(r, o, &n) == -1 || n != 1)
         return E_PENDENTE;

@@ -6,83 +6,51 @@ using System.Text;
 using System.Windows.Forms;
 using AlbeTor;
 using Xunit;
+using static Beltaro.Tests.Tef.Telas;
 
 namespace Beltaro.Tests.Tef
 {
     /// <summary>
     /// Jobs T1-T14 through cDtef with the TEF driver stand-in (stubs/Dposdrv), each screen answered
-    /// from the test. Each test starts with no last transaction kept by the driver.
+    /// from the test. Each test starts with no transaction kept by the driver.
     /// </summary>
     [Collection("Tef")]
     public class DriverTests
     {
-        // Answers each dialog the driver opens, in order: "OK", "Cancel" or the position of a menu
-        // option to click (a menu with no answer left gets its first option, any other screen OK).
-        class Respostas : IDisposable
-        {
-            readonly Queue<string> respostas;
-            readonly Timer timer = new Timer { Interval = 100 };
-            Form ultima;
-            public readonly List<string> Telas = new List<string>();
-
-            public Respostas(params string[] respostas)
-            {
-                this.respostas = new Queue<string>(respostas);
-                timer.Tick += Responde;
-                timer.Start();
-            }
-
-            void Responde(object sender, EventArgs e)
-            {
-                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal && x != ultima);
-                if (f == null)
-                {
-                    return;
-                }
-                ultima = f;
-                Telas.Add(f.Name + "|" + string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text)));
-                string r = respostas.Count > 0 ? respostas.Dequeue() : "OK";
-                Control[] opcao = f.Controls.Find("newButton_" + (r == "OK" ? "1" : r), true);
-                if (opcao.Length > 0)
-                {
-                    ((Button)opcao[0]).PerformClick();
-                }
-                else
-                {
-                    f.DialogResult = r == "Cancel" ? DialogResult.Cancel : DialogResult.OK;
-                }
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
-        }
-
+        static readonly Action<Form> Enter = Tecla(Keys.Enter);
+        // card, validity, security code and the payment menu's first option (A VISTA)
+        static readonly Action<Form>[] Venda = { Enter, Enter, Enter, Enter };
         readonly cDtef dtef = new cDtef();
+        readonly List<string> telas = new List<string>();
 
         public DriverTests()
         {
-            // getDllVersion reads these two files; without a Windows drive their paths are file names in the working folder.
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            File.Copy(Path.Combine(dir, "DPOSDRV.DLL"), @"C:\DPOS8\Bin\DPOSDRV.dll", true);
-            File.Copy(Path.Combine(dir, "JallaLio.dll"), @"\Beltaro Sistemas\PriviNia\JallaLio.dll", true);
-            File.Delete(Path.Combine(dir, "DPOSDRV.dat"));
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DPOSDRV.dat"));
+            Instalar();
             dtef.Load();
+        }
+
+        Action<Form> Grava(Action<Form> resposta)
+        {
+            return f => { telas.Add(f.Name + "|" + string.Join("|", Textos(f))); resposta(f); };
+        }
+
+        static IEnumerable<string> Textos(Control pai)
+        {
+            return pai.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(Textos(c)));
+        }
+
+        int Vender(params Action<Form>[] respostas)
+        {
+            int iRetorno = -9;
+            Responder(() => iRetorno = dtef.VendaCredito("1234", "77", "0"), respostas.Length > 0 ? respostas : Venda);
+            return iRetorno;
         }
 
         string Log()
         {
             string s = "";
             return dtef.ObtemLogUltimaTransacao(ref s).Split('\0')[0];
-        }
-
-        int Venda(params string[] respostas)
-        {
-            using (new Respostas(respostas))
-            {
-                return dtef.VendaCredito("1234", "77", "0");
-            }
         }
 
         [Fact]
@@ -93,31 +61,29 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T02_CreditSale_AnswersItsScreensAndKeepsTheSale()
+        public void T02_CreditSale()
         {
-            using (Respostas r = new Respostas())
-            {
-                Assert.Equal(0, dtef.VendaCredito("1234", "77", "0"));
-                Assert.Equal(new[] { "DIGITE O NUMERO DO CARTAO", "DATA DE VALIDADE (MM/AA)", "CODIGO DE SEGURANCA", "FORMA DE PAGAMENTO" }, r.Telas.Select(t => t.Split('|')[0]));
-            }
+            Assert.Equal(0, Vender(Venda.Select(Grava).ToArray()));
+            Assert.Equal(new[] { "DIGITE O NUMERO DO CARTAO", "DATA DE VALIDADE (MM/AA)", "CODIGO DE SEGURANCA", "FORMA DE PAGAMENTO" }, telas.Select(t => t.Split('|')[0]));
+            Assert.EndsWith("|VALOR: R$ 12,34", telas[0]);
             Assert.StartsWith("000001", Log());
             Assert.Contains("CREDITO R$ 12,34 CUPOM 000077 PENDENTE", Log());
         }
 
         [Fact]
-        public void T03_DebitSale()
+        public void T03_DebitSaleOnAPostDatedDate()
         {
-            using (new Respostas("2"))
-            {
-                Assert.Equal(0, dtef.VendaDebito("2000", "78", "0"));
-            }
+            int iRetorno = -9;
+            Responder(() => iRetorno = dtef.VendaDebito("2000", "78", "0"), Grava(Opcao("2 ")), Grava(Enter));
+            Assert.Equal(0, iRetorno);
+            Assert.Equal("DATA DO PRE-DATADO", telas[1].Split('|')[0]);
             Assert.Contains("DEBITO R$ 20,00 CUPOM 000078 PENDENTE", Log());
         }
 
         [Fact]
         public void T04_Confirm()
         {
-            Venda();
+            Vender();
             Assert.Equal(3, dtef.ConfirmaDebito(new StringBuilder("000001")));
             Assert.Equal(0, dtef.ConfirmaCredito(new StringBuilder("000001")));
             Assert.Contains("CONFIRMADA", Log());
@@ -125,52 +91,49 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T05_Cancel_ShowsSummaryThenCancels()
+        public void T05_Cancel_ShowsTheSummaryThenCancels()
         {
-            Venda();
-            using (Respostas r = new Respostas())
-            {
-                Assert.Equal(3, dtef.CancelarTransacaoCompleta(12.34m, 77, 9, false, ""));
-                Assert.Contains("TRANSACAO NAO ENCONTRADA", r.Telas[0]);
-                Assert.Equal(0, dtef.CancelarTransacao("1"));
-                Assert.Contains("VALOR A CANC: . 12,34", r.Telas[1]);
-            }
+            int iErro = -9, iRetorno = -9;
+            Vender();
+            Responder(() => iErro = dtef.CancelarTransacaoCompleta(12.34m, 77, 9, false, ""), Grava(Enter));
+            Responder(() => iRetorno = dtef.CancelarTransacao("1"), Grava(Enter));
+            Assert.Equal(new[] { 3, 0 }, new[] { iErro, iRetorno });
+            Assert.Contains("|TRANSACAO NAO ENCONTRADA|", telas[0]);
+            Assert.Contains("VALOR A CANC: . 12,34", telas[1]);
             Assert.Contains("CANCELAMENTO R$ 12,34", Log());
         }
 
         [Fact]
         public void T06_Reprint()
         {
-            using (new Respostas())
-            {
-                Assert.Equal(3, dtef.ReimpressaoCupom());
-                Venda();
-                Assert.Equal(0, dtef.ReimpressaoCupom());
-            }
+            int iSem = -9, iRetorno = -9;
+            Responder(() => iSem = dtef.ReimpressaoCupom(), Enter);
+            Vender();
+            Responder(() => iRetorno = dtef.ReimpressaoCupom(), Fechar(DialogResult.OK));
+            Assert.Equal(new[] { 3, 0 }, new[] { iSem, iRetorno });
         }
 
         [Fact]
         public void T07_SalesSummaryAndInstalments()
         {
-            int iResumo, iParcelas;
-            Venda();
-            using (Respostas r = new Respostas())
-            {
-                Assert.Equal(0, dtef.TransacaoResumoVendas(out iResumo));
-                Assert.Equal(0, dtef.ConsultaParcelas(out iParcelas));
-                Assert.Equal(new[] { "DATA DO MOVIMENTO", "VALOR DA COMPRA", "NUMERO PARCELAS" }, r.Telas.Select(t => t.Split('|')[0]));
-            }
-            Assert.Equal(new[] { 2, 3 }, new[] { iResumo, iParcelas });
+            int iResumo = 0, iParcelas = 0, r1 = -9, r2 = -9;
+            Vender();
+            Responder(() => r1 = dtef.TransacaoResumoVendas(out iResumo), Grava(Enter));
+            Responder(() => r2 = dtef.ConsultaParcelas(out iParcelas), Grava(Enter), Grava(Enter));
+            Assert.Equal(new[] { 0, 0, 2, 3 }, new[] { r1, r2, iResumo, iParcelas });
+            Assert.Equal(new[] { "DATA DO MOVIMENTO", "VALOR DA COMPRA", "NUMERO PARCELAS" }, telas.Select(t => t.Split('|')[0]));
         }
 
         [Fact]
         public void T08_ReceiptAndLastLog()
         {
             string sComprovante, sReduzido;
-            Venda("OK", "OK", "OK", "3", "2");
+            Vender(Enter, Enter, Enter, Opcao("3 "), Grava(Opcao("3 ")));
+            Assert.Contains("|3 - R$ 4,12|", string.Join("|", Botoes(Application.OpenForms.Cast<Form>().Last()).Select(b => b.Text)) + "|");
             dtef.ObtemComprovanteTransacao(1, out sComprovante, out sReduzido);
             Assert.Contains("CUPOM 000077 CONTROLE 000001\nVALOR R$ 12,34\nPARCELAS 3\n", sComprovante);
-            Assert.StartsWith("CREDITO R$ 12,34 CONTROLE 000001 PENDENTE", sReduzido);
+            Assert.StartsWith("CREDITO R$ 12,34 CONTROLE 000001 PENDENTE\0", sReduzido);
+            Assert.StartsWith("000001 ", Log());
             dtef.ObtemComprovanteTransacao(2, out sComprovante, out sReduzido);
             Assert.Equal("", sComprovante);
         }
@@ -179,7 +142,7 @@ namespace Beltaro.Tests.Tef
         public void T09_IdentifiesTheAutomation()
         {
             Assert.Equal(0, dtef.IdentificacaoAutomacaoComercial("PDV Teste", "2.0", ""));
-            Venda();
+            Vender();
             Assert.EndsWith("PENDENTE PDV Teste 2.0", Log());
         }
 
@@ -204,11 +167,10 @@ namespace Beltaro.Tests.Tef
         [Fact]
         public void T12_PrizeRedemptionIsFinalized()
         {
-            using (Respostas r = new Respostas())
-            {
-                Assert.Equal(0, dtef.ConsultaResgatePremio());
-                Assert.Equal("CODIGO DO PREMIO", r.Telas.Single().Split('|')[0]);
-            }
+            int iRetorno = -9;
+            Responder(() => iRetorno = dtef.ConsultaResgatePremio(), Grava(Enter));
+            Assert.Equal(0, iRetorno);
+            Assert.StartsWith("CODIGO DO PREMIO|", telas.Single());
             Assert.Contains("RESGATE DE PREMIO R$ 0,00 CUPOM  CONFIRMADA", Log());
         }
 
@@ -223,14 +185,10 @@ namespace Beltaro.Tests.Tef
         [Fact]
         public void T14_PendingTransactionsMenu()
         {
-            Venda();
-            using (Respostas r = new Respostas("Cancel"))
-            {
-                Assert.Equal(5, dtef.VendaCredito("500", "78", "0"));
-                Assert.Equal("Transações pendentes no sistema:|", r.Telas.Single().Substring(0, 33));
-                Assert.Contains("1 - PDV 001) Controle 000001) Valor R$12,34) Cartão CREDITO)", r.Telas[0]);
-            }
-            Assert.Equal(0, Venda());
+            Vender();
+            Assert.Equal(5, Vender(Grava(Tecla(Keys.Escape))));
+            Assert.Contains("|1 - PDV:001 Controle(000001) Cartão(CREDITO) Valor(12,34)|", telas.Single());
+            Assert.Equal(0, Vender(new[] { Enter }.Concat(Venda).ToArray()));
             Assert.StartsWith("000002", Log());
         }
     }
