@@ -5,7 +5,7 @@
 # second, then Enter until the example ends.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build -v q -nologo Tef.csproj >/dev/null
+out=$(dotnet build -v q -nologo Tef.csproj) || { echo "$out"; exit 1; }
 cd bin/Debug/net48
 # Without a Windows drive, C:\DPOS8\Bin\DPOSDRV.dll and \Beltaro Sistemas\PriviNia\JallaLio.dll
 # (CommonProgramFiles is "" under Mono) are read as files of those names in the working folder.
