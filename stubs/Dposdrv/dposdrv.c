@@ -100,9 +100,8 @@ static void nova(int tipo, int situacao, long long valor, const char *cupom, cha
 
 static int cancelou(void)
 {
-    if (ProcessaMensagens)
-        ProcessaMensagens();
-    return OperacaoCancelada && OperacaoCancelada() == 1;
+    ProcessaMensagens();
+    return OperacaoCancelada() == 1;
 }
 
 static void mostra(const char *texto)
@@ -110,15 +109,13 @@ static void mostra(const char *texto)
     char s[256];
     snprintf(s, sizeof s, "%s", texto);
     DisplayTerminal(s);
-    if (ProcessaMensagens)
-        ProcessaMensagens();
+    ProcessaMensagens();
 }
 
 /* a message the pin pad shows while it waits for the customer */
 static int aguarda(const char *texto)
 {
-    if (SetaOperacaoCancelada)
-        SetaOperacaoCancelada(0);
+    SetaOperacaoCancelada(0);
     mostra(texto);
     if (!cancelou())
         return OK;
@@ -134,8 +131,8 @@ static int erro(const char *texto, int codigo)
     return codigo;
 }
 
-/* One step of a session: a kind, its label and, for menus, its options; 'e' marks a step taken
-   only when the option chosen in the menu before it is greater than 1. */
+/* One step of a session: a kind (the letters in sessao), its label and, for menus, its options;
+   so_opcao marks a step taken only when the option chosen in the menu before it is above 1. */
 typedef struct { char tipo, so_opcao; const char *rotulo, *opcoes; } Passo;
 
 /* Runs the steps; the label may name the amount with %1$s. Answers the chosen option in *opcao. */
@@ -144,8 +141,7 @@ static int sessao(const Passo *p, long long valor, int *opcao)
     char r[256], b[64], o[512], v[24];
     int n = 1, ret;
     sprintf(v, "%s", reais(valor));
-    if (SetaOperacaoCancelada)
-        SetaOperacaoCancelada(0);
+    SetaOperacaoCancelada(0);
     for (; p->tipo; p++) {
         if (p->so_opcao && n <= 1)
             continue;
@@ -156,7 +152,6 @@ static int sessao(const Passo *p, long long valor, int *opcao)
         case 'T': mostra(r); break;
         case 'M': Mensagem(r); break;
         case 'A': ret = MensagemAdicional(r); break;
-        case 'L': MensagemAlerta(r); break;
         case 'C': ret = EntraCartao(r, b); break;
         case 'V': ret = EntraDataValidade(r, b); break;
         case 'S': ret = EntraCodigoSeguranca(r, b, 4); break;
@@ -271,7 +266,7 @@ static int cancela(long long valor, const char *cupom, char *controle, int alter
         return erro("VALOR INVALIDO", E_VALOR_INVALIDO);
     if (alterar_valor && (r = sessao(alterar, valor, 0)))
         return r;
-    snprintf(s, sizeof s, "DATA %.8s VALOR VENDA %s VALOR A CANC. %s DOC %06d", st.data, reais(st.valor), reais(valor), st.controle);
+    snprintf(s, sizeof s, "VALOR VENDA %s VALOR A CANC. %s DOC %06d", reais(st.valor), reais(valor), st.controle);
     mostra(s);
     s[0] = 0;
     if (SolicitaConfirmacao(s) != 0 || cancelou()) {
