@@ -31,23 +31,35 @@ namespace Beltaro.Tests.Tef
 
         /// <summary>
         /// Runs acao while a timer gives each screen that opens the next answer; a screen with no
-        /// answer left is cancelled and fails the test, as does an answer left unused.
+        /// answer left is cancelled and fails the test, as do an answer left unused and a screen
+        /// its answer does not close.
         /// </summary>
         public static void Responder(Action acao, params Action<Form>[] respostas)
         {
             Instalar();
             var fila = new Queue<Action<Form>>(respostas);
-            int sobras = 0;
+            int sobras = 0, espera = 0;
             var respondidas = new HashSet<Form>();
             using (var timer = new Timer { Interval = 50 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    Form tela = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !respondidas.Contains(f));
+                    Form tela = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
                     if (tela == null)
                     {
                         return;
                     }
+                    if (respondidas.Contains(tela))
+                    {
+                        // An answer that leaves its screen open for 5 s fails the test.
+                        if (++espera > 100)
+                        {
+                            sobras++;
+                            tela.Close();
+                        }
+                        return;
+                    }
+                    espera = 0;
                     // A screen is answered once each time it is shown (cDtef shows some forms again).
                     respondidas.Add(tela);
                     tela.VisibleChanged += (o, a) => respondidas.Remove(tela);
