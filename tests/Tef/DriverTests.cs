@@ -183,6 +183,14 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
+        public void EscapeOnAScreen_EndsTheSaleWithTheDriversErrorCode()
+        {
+            Assert.Equal(2, Vender(Enter, Tecla(Keys.Escape)));
+            Assert.Equal(2, Vender(Enter, Enter, Enter, Tecla(Keys.Escape)));
+            Assert.Equal("", Log());
+        }
+
+        [Fact]
         public void T14_PendingTransactionsMenu()
         {
             Vender();
