@@ -92,8 +92,7 @@ namespace Beltaro.Tests.Etl
             {
                 EventViewerHelper.RegistrarMensagem("EtlTests", "mensagem de teste", EventLogEntryType.Warning);
 
-                var entrada = new EventLog("PriviNia Business Promotion").Entries.Cast<EventLogEntry>().Single();
-                Assert.Equal("EtlTests", entrada.Source);
+                var entrada = new EventLog("PriviNia Business Promotion").Entries.Cast<EventLogEntry>().Single(e => e.Source == "EtlTests");
                 Assert.Equal("mensagem de teste", entrada.Message);
                 Assert.Equal(EventLogEntryType.Warning, entrada.EntryType);
             }
