@@ -372,11 +372,10 @@ int TransacaoColetaCartao(int tipo, char *trilha1, char *trilha2, char *trilha3)
 }
 
 /* Special transactions take a header of two-digit fields. 130 (satisfaction survey) shows its
-   question, the 32 characters after a four-character header, while the customer keys the score;
-   the score would follow those 36 characters, past the end of the buffer the caller hands in
-   (Mono's copy of a StringBuilder is its capacity long), so it is not written. The others read
-   on the pin pad as many digits as the header's first field, a CPF when eleven, and write them
-   after the six-character header. */
+   question, the 32 characters after a four-character header, while the customer keys the score
+   on the pin pad, written as four characters after those 36. The others read on the pin pad as
+   many digits as the header's first field, a CPF when eleven, and write them after the
+   six-character header. */
 int TransacaoEspecial(int codigo, char *dados)
 {
     const char *teclado = "12345678909";
@@ -389,8 +388,8 @@ int TransacaoEspecial(int codigo, char *dados)
     if ((r = aguarda(s)))
         return r;
     if (codigo == 130)
-        return OK;
-    if (n == 11)
+        sprintf(dados + 36, "%.4s", teclado);
+    else if (n == 11)
         sprintf(dados + 6, "%.3s.%.3s.%.3s-%.2s", teclado, teclado + 3, teclado + 6, teclado + 9);
     else if (n > 0 && n < 12)
         memcpy(dados + 6, teclado, n);

@@ -152,7 +152,7 @@ namespace Beltaro.Tests.Tef
             string s;
             Assert.Equal("1234", dtef.TransacaoEspecialDPOS(0, out s));
             Assert.Equal("123.456.789-09", dtef.TransacaoEspecialCPF(5, out s));
-            Assert.Equal("", dtef.TransacaoEspecialPesquisaSatisfacao("QUAL A NOTA?"));
+            Assert.Equal("1234", dtef.TransacaoEspecialPesquisaSatisfacao("QUAL A NOTA?"));
         }
 
         [Fact]

@@ -2321,8 +2321,8 @@ namespace AlbeTor
         public string TransacaoEspecialPesquisaSatisfacao(string dadosDigitados)
         {
 
-            // The typed data is fitted to exactly 32 characters after the four-character header,
-            // so the reply field read at offset 36 lies just past it. A shorter reply yields "".
+            // The typed data is fitted to exactly 32 characters after the four-character header;
+            // the buffer keeps room for the four-character reply that the driver writes at offset 36.
             string sCampoCpf = "";
             if (dadosDigitados.Length > 32)
             {
@@ -2335,7 +2335,7 @@ namespace AlbeTor
 
             //transação 130
             int transacao = 130; //Transacao_PesquisaSatisfacao
-            System.Text.StringBuilder dados = new System.Text.StringBuilder("0202" + sCampoCpf);
+            System.Text.StringBuilder dados = new System.Text.StringBuilder("0202" + sCampoCpf, 40);
 
             if (!CarregaDLL())
             {
