@@ -4,8 +4,8 @@ using System.Runtime.InteropServices;
 namespace PriviNia.Business.Promotion
 {
     /// <summary>
-    /// Sku data as sent over COM. StkSaldoQtde is nullable so that an unknown stock balance can be
-    /// told apart from zero.
+    /// Sku data as sent over COM. StkSaldoQtde is a VARIANT, empty when the stock balance is unknown,
+    /// so that it can be told apart from zero.
     /// </summary>
     [ClassInterface(ClassInterfaceType.AutoDual)]
     public class Sku
@@ -108,10 +108,10 @@ namespace PriviNia.Business.Promotion
 
         private Decimal? _stkSaldoQtde;
 
-        public Decimal? StkSaldoQtde
+        public object StkSaldoQtde
         {
             get { return _stkSaldoQtde; }
-            set { _stkSaldoQtde = value; }
+            set { _stkSaldoQtde = value == null ? (Decimal?)null : Convert.ToDecimal(value); }
         }
 
         private Decimal _preco;

@@ -348,12 +348,22 @@ int ObtemLogUltimaTransacao(char *log)
     return OK;
 }
 
+/* the length of a fixed field without the spaces that pad it */
+static int campo(const char *s, int n)
+{
+    while (n > 0 && s[n - 1] == ' ')
+        n--;
+    return n;
+}
+
+/* The name and version come in fixed fields of 20 characters and the reserved one in 256, padded
+   with spaces; a shorter field or a blank name is refused. */
 int IdentificacaoAutomacaoComercial(char *nome, char *versao, char *reservado)
 {
     carrega();
-    if (!nome[0])
+    if (strlen(nome) < 20 || strlen(versao) < 20 || strlen(reservado) < 256 || !campo(nome, 20))
         return E_VALOR_INVALIDO;
-    snprintf(st.automacao, sizeof st.automacao, "%.20s %.20s", nome, versao);
+    snprintf(st.automacao, sizeof st.automacao, "%.*s %.*s", campo(nome, 20), nome, campo(versao, 20), versao);
     grava();
     return OK;
 }

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -65,6 +68,14 @@ namespace Beltaro.Tests.BlocoX
             Assert.StartsWith("SUCESSO", Transmitir(estoque, Cnpj));
             Assert.NotEmpty(estoque.Recibo);
             Assert.Equal(StatusRetornoBlocoX.Sucesso, estoque.Status);
+
+            // Not transmitted: the file written is still the one zipped.
+            var xml = "<Estoque><Id>" + Guid.NewGuid() + "</Id></Estoque>";
+            var naoTransmitido = new Estoque(xml, new DateTime(2024, 2, 17), false);
+            naoTransmitido.GravarArquivoNoDisco(xml);
+            using (var zip = new ZipArchive(new MemoryStream(naoTransmitido.ZiparXml())))
+            using (var leitor = new StreamReader(zip.Entries.Single().Open()))
+                Assert.Equal(xml, leitor.ReadToEnd());
         }
 
         [Fact]

@@ -30,12 +30,14 @@ namespace Beltaro.Tests.Etl
         {
             var request = NovaRequest("LOJA_VENDA", "LOJA_VENDA_PRODUTO");
             request.sError = "erro anterior";
+            request.AddFiltroTabela(new FiltroTabela { IdEtlTipo = 1, Campo = "CIDADE", Valor = "SÃO PAULO" });
 
             string json = new JsonServices().GenerateJson(request);
 
             Assert.Contains("\"Tabela\":\"LOJA_VENDA_PRODUTO\"", json);
             Assert.Contains("\"TabelasFiliaisSel\":[{", json);
             Assert.Contains("\"Campo\":\"DATA_VENDA\"", json);
+            Assert.Contains("\"Valor\":\"SÃO PAULO\"", json);
             Assert.DoesNotContain("sError", json);
         }
 

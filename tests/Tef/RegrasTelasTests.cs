@@ -39,6 +39,9 @@ namespace Beltaro.Tests.Tef
             // driver's OperacaoCancelada poll then reports the operator's cancel.
             Assert.Equal(0, Menu(dtef, "MENU", "(7,\"SETE\")#(8,\"OITO\")", new List<string>(), Tecla(Keys.Enter), out iOpcao));
             Assert.Equal(7, iOpcao);
+            // OK with no option chosen answers nothing, not the option of an earlier menu.
+            Assert.Equal(-1, Menu(dtef, "MENU", "(7,\"SETE\")#(8,\"OITO\")", new List<string>(), Opcao("OK"), out iOpcao));
+            Assert.Equal(0, iOpcao);
             Assert.Equal(0, dtef.Direcao_OnOperacaoCancelada());
             Assert.Equal(-1, Menu(dtef, "MENU", "(7,\"SETE\")", new List<string>(), Tecla(Keys.Escape), out iOpcao));
             Assert.Equal(0, iOpcao);
@@ -76,6 +79,12 @@ namespace Beltaro.Tests.Tef
             Assert.Equal(0, iRetorno);
             Assert.Equal("134567.89", sTela);
             Assert.Equal("000013456789", pValor.ToString());
+
+            // Letters are not digits, whatever their key codes.
+            Responder(() => iRetorno = dtef.Direcao_OnEntraValor(new StringBuilder("VALOR"), pValor, new StringBuilder("1"), new StringBuilder("999999")),
+                f => { Digitar("7a5")(f); sTela = dtef.tbCampo.Text; });
+            Assert.Equal("0.75", sTela);
+            Assert.Equal("000000000075", pValor.ToString());
         }
 
         [Fact]

@@ -15,10 +15,12 @@ namespace Beltaro.Etl.Integration.Util
 
 #pragma warning disable CA1416 // Esta chamada é compatível com a plataforma somente no Windows
             // Log is not set, so WriteEntry goes to whichever log the source belongs to.
-            var evento = new EventLog();
-            evento.Source = origemMensagem;
+            using (var evento = new EventLog())
+            {
+                evento.Source = origemMensagem;
 
-            evento.WriteEntry(conteudoMensagem, tipoMensagem);
+                evento.WriteEntry(conteudoMensagem, tipoMensagem);
+            }
 #pragma warning restore CA1416 // Esta chamada é compatível com a plataforma somente no Windows
         }
     }

@@ -39,7 +39,8 @@ namespace Beltaro.Etl.Integration.Util
                 ms.Position = 0;
                 var data = new byte[ms.Length];
                 ms.Read(data, 0, (int)ms.Length);
-                return Encoding.Default.GetString(data);
+                // The serializer writes UTF-8.
+                return Encoding.UTF8.GetString(data);
             }
         }
 

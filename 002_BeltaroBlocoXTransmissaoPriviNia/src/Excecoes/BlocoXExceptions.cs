@@ -24,7 +24,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.Excecoes
     
         public NullParameterBlocoXException() {}
 
-        public  NullParameterBlocoXException(string message) : base(message) { }
+        public  NullParameterBlocoXException(string message) : base(null, message) { }
 
         public NullParameterBlocoXException(string paramName, string message) : base(paramName, message) { }
 

@@ -32,9 +32,9 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.Repository
                     conn.Close();
                 }
             }
-            catch (System.IO.IOException)
+            catch (System.IO.IOException ex)
             {
-                throw new System.Exception();
+                throw new System.Exception(ex.Message, ex);
             }
 
             return parametroBlocoX;

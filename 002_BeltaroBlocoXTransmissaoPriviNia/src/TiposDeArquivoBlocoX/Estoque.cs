@@ -64,9 +64,10 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
 
         public void GravarArquivoNoDisco(String arquivo)
         {
-            // The file name carries today's date, not the reference date, so two writes on one day
+            // The file is named by RetornarNomeArquivo, as ZiparXml looks for it: today's date (none
+            // when TransmiteArquivo is false), not the reference date, so two writes on one day
             // overwrite each other.
-            String fullPath = System.IO.Path.GetTempPath() + "ArquivoInformacoesEstoque" + DateTime.Now.ToString("ddMMyyyy") + ".xml";
+            String fullPath = System.IO.Path.GetTempPath() + RetornarNomeArquivo();
 
             if (File.Exists(fullPath))
                 File.Delete(fullPath);
@@ -88,8 +89,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
 
         public byte[] ZiparXml()
         {
-            // Compresses the file by name, so it must match what GravarArquivoNoDisco wrote; with
-            // TransmiteArquivo false the name has no date and will not match that file.
+            // Compresses the file by name, the same name GravarArquivoNoDisco wrote it under.
             return Auxiliar.CompactarArquivo(RetornarNomeArquivo());
         }
 

@@ -138,8 +138,9 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
 
         public void GravarArquivoNoDisco(String arquivo)
         {
-            // Dated with today's date, so a same-day rewrite replaces the earlier file.
-            String fullPath = System.IO.Path.GetTempPath() + "ArquivoInformacoesReduzaoZ" + DateTime.Now.ToString("ddMMyyyy") + ".xml";
+            // Named by RetornarNomeArquivo, as ZiparXml looks for it: dated with today's date (none
+            // when TransmiteArquivo is false), so a same-day rewrite replaces the earlier file.
+            String fullPath = System.IO.Path.GetTempPath() + RetornarNomeArquivo();
 
             if (File.Exists(fullPath))
                 File.Delete(fullPath);

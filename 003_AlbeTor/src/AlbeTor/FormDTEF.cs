@@ -10,7 +10,7 @@ namespace AlbeTor
     public class FormDTEF : Form
     {
         /// <summary>
-        /// The option chosen in the last menu, set by its button.
+        /// The option chosen in the menu on screen, set by its button; empty until one is chosen.
         /// </summary>
         public static string sOpcao;
 

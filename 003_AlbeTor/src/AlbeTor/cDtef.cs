@@ -1309,9 +1309,8 @@ namespace AlbeTor
 
         public int Direcao_OnSetaOperacaoCancelada(bool bCancelada)
         {
-            // The argument from the driver is overwritten by the instance field before it is used,
-            // so the value passed in never reaches bPDVOperadorCancelaOperacao.
-            bCancelada = this.bCancelada;
+            // The driver's value is kept in bCancelada and in bPDVOperadorCancelaOperacao.
+            this.bCancelada = bCancelada;
             bPDVOperadorCancelaOperacao = bCancelada;
 
             if (enableTracer)
@@ -1373,12 +1372,11 @@ namespace AlbeTor
                 return 0x0b; // DPOS_E_DRIVER_NAO_INICIALIZADO
             }
 
-            // The format "{0:-20}" is a custom numeric pattern, not an alignment, so a string
-            // argument is passed through unchanged and is not padded to 20 characters; the same
-            // holds for the 256 and 158 patterns below.
-            System.Text.StringBuilder sNomeAutomacao1 = new System.Text.StringBuilder(string.Format("{0:-20}", sNomeAutomacao));
-            System.Text.StringBuilder sVersaoAutomacao1 = new System.Text.StringBuilder(string.Format("{0:-20}", sVersaoAutomacao));
-            System.Text.StringBuilder sReservado1 = new System.Text.StringBuilder(string.Format("{0:-256}", sReservado));
+            // "{0,-20}" left-aligns and pads with spaces, so the driver gets its fixed 20, 20 and
+            // 256-character fields; longer text is passed whole.
+            System.Text.StringBuilder sNomeAutomacao1 = new System.Text.StringBuilder(string.Format("{0,-20}", sNomeAutomacao));
+            System.Text.StringBuilder sVersaoAutomacao1 = new System.Text.StringBuilder(string.Format("{0,-20}", sVersaoAutomacao));
+            System.Text.StringBuilder sReservado1 = new System.Text.StringBuilder(string.Format("{0,-256}", sReservado));
 
             dllIdentificacaoAutomacaoComercial = (_IdentificacaoAutomacaoComercial)GetDelegateFromDLL("IdentificacaoAutomacaoComercial", typeof(_IdentificacaoAutomacaoComercial));
             
@@ -1508,9 +1506,10 @@ namespace AlbeTor
 
         private bool IsNumeric(int Val)
         {
-            // Accepts the key codes for the top-row digits (48-57) and the numeric keypad
-            // (96-105), plus 8 (Backspace) and 46 (Delete). In KeyPress, where these values are
-            // characters, 46 is '.' and 96-105 are '`' and 'a'-'i'.
+            // Accepts the KeyDown key codes for the top-row digits (48-57) and the numeric keypad
+            // (96-105), plus 8 (Backspace) and 46 (Delete). They are not characters: as KeyPress
+            // characters, 46 is '.' and 96-105 are '`' and 'a'-'i', so tbCampo_KeyPress checks
+            // its characters itself.
             return ((Val >= 48 && Val <= 57) || (Val >= 96 && Val <= 105) || Val == 8 || Val == 46);
         }
 
@@ -1678,10 +1677,9 @@ namespace AlbeTor
 
         private void tbCampo_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Input stops once eight digits are held, so the largest amount shown is 999999.99.
-            // The check comes before the key is examined, so Backspace is also ignored at that
-            // length.
-            if (str.Length == 8) 
+            // Input stops once eight digits are held, so the largest amount shown is 999999.99;
+            // Backspace still corrects it at that length.
+            if (str.Length == 8 && e.KeyChar != 8) 
             {
                 e.Handled = true;
                 return;
@@ -1689,7 +1687,8 @@ namespace AlbeTor
 
             char KeyAscii = e.KeyChar;
 
-            if (IsNumeric(KeyAscii) == false)
+            // Digits and Backspace only: the key codes IsNumeric takes are other characters here.
+            if ((KeyAscii >= '0' && KeyAscii <= '9' || KeyAscii == 8) == false)
             {
                 e.Handled = true;
             }
@@ -2143,6 +2142,8 @@ namespace AlbeTor
                 oForm.Controls.Add(lblDllversion);
 
                 Expired = sTexto;
+                // No option is chosen until a button of this menu is clicked.
+                FormDTEF.sOpcao = "";
                 btnTipoFin1.Select();
 
                 if (oForm.ShowDialog() == DialogResult.Cancel)
@@ -2447,10 +2448,10 @@ namespace AlbeTor
         public int CancelarTransacao(string NumeroControle)
         {
             strMessageBox = "Confirma o cancelamento da transação ?";
-            Int32 Resultado = 0;
-            // A null or empty control number skips the driver call, leaving Resultado at 0, so the
-            // log records a confirmed cancellation. The log shows lastNsu, not the number that was
-            // passed.
+            Int32 Resultado = -1;
+            // A null or empty control number skips the driver call, leaving Resultado at -1, so the
+            // log records a cancellation not confirmed. The log shows lastNsu, not the number that
+            // was passed.
             if (NumeroControle != null)
             {
                 if (NumeroControle.ToString().Length > 0)
@@ -2507,7 +2508,7 @@ namespace AlbeTor
             System.Text.StringBuilder sNumeroCupom = new System.Text.StringBuilder(string.Format("{0:d6}", iNumeroCupom));
             System.Text.StringBuilder sNumeroControle = new System.Text.StringBuilder(string.Format("{0:d6}", iNumeroControle));
             System.Text.StringBuilder sPermiteAlteracao = new System.Text.StringBuilder(FormataSimNaoDPOS(bPermiteAlteracao));
-            byte[] bReservado = System.Text.Encoding.ASCII.GetBytes(string.Format("{0:-158}", sReservado).ToCharArray());
+            byte[] bReservado = System.Text.Encoding.ASCII.GetBytes(string.Format("{0,-158}", sReservado).ToCharArray());
 
             int iRetorno = gTransacaoCancelamentoPagamentoCompleta(sValorTransacao, sNumeroCupom, sNumeroControle, sPermiteAlteracao, bReservado);
             
