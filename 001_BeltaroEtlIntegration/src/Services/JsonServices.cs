@@ -14,15 +14,13 @@ namespace Beltaro.Etl.Integration.Services
         /// </summary>
         public bool SendJson(string json)
         {
-            var exist = File.Exists(Path.Combine(Path.GetTempPath(), "Beltaro_ETL_RetornoTrue.txt"));
-            return exist;
+            return File.Exists(Path.Combine(Path.GetTempPath(), "Beltaro_ETL_RetornoTrue.txt"));
         }
 
         public string GenerateJson(object objectClass)
         {
             // Data-contract serialization; a null objectClass throws.
-            var retorno = objectClass.AsJson();
-            return retorno;
+            return objectClass.AsJson();
         }
     }
 }
