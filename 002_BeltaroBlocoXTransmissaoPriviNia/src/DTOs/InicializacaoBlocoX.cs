@@ -23,9 +23,9 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.DTOs
 
         public ParametrosServicoBlocoXdto() { }
 
-        public ParametrosServicoBlocoXdto(IDataReader dr1)
+        public ParametrosServicoBlocoXdto(IDataReader dataReader)
         {
-            Completar(dr1);
+            Completar(dataReader);
         }
 
         /// <summary>
@@ -33,11 +33,11 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.DTOs
         /// values; each value is trimmed, so padded fixed-width columns come back without trailing
         /// spaces.
         /// </summary>
-        private void Completar(IDataReader dr1)
+        private void Completar(IDataReader dataReader)
         {
-            UrlEnvio = dr1.GetString(dr1.GetOrdinal("URL_ENVIO")).Trim();
-            UrlConsulta = dr1.GetString(dr1.GetOrdinal("URL_CONSULTA")).Trim();
-            Cnpj = dr1.GetString(dr1.GetOrdinal("CGC_CPF")).Trim();
+            UrlEnvio = dataReader.GetString(dataReader.GetOrdinal("URL_ENVIO")).Trim();
+            UrlConsulta = dataReader.GetString(dataReader.GetOrdinal("URL_CONSULTA")).Trim();
+            Cnpj = dataReader.GetString(dataReader.GetOrdinal("CGC_CPF")).Trim();
         }
 
 

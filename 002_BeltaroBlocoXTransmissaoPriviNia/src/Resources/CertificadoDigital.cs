@@ -32,10 +32,8 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.Resources
 
             // The first certificate whose FriendlyName equals the argument exactly wins, so
             // duplicates in the store resolve by enumeration order.
-            var certificado = store.Certificates.OfType<X509Certificate2>().AsEnumerable()
+            return store.Certificates.OfType<X509Certificate2>()
                 .FirstOrDefault(c => c.FriendlyName == certificateName);
-
-            return certificado;
         }   
       
         /// <summary>
@@ -46,9 +44,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.Resources
         {         
             try
             {
-                var x509Cert = new X509Certificate2(rootPath);
-
-                Certificado = x509Cert;
+                Certificado = new X509Certificate2(rootPath);
 
             }
             catch (Exception ex)

@@ -32,7 +32,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
         public bool TransmiteArquivo { get; }
 
         public string Recibo { get; set; }
-        private System.Xml.XmlDocument XmlReponse { get; set; }
+        private System.Xml.XmlDocument XmlResponse { get; set; }
         public DateTime DataInicial
         {
             get
@@ -67,7 +67,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
             // The file is named by RetornarNomeArquivo, as ZiparXml looks for it: today's date (none
             // when TransmiteArquivo is false), not the reference date, so two writes on one day
             // overwrite each other.
-            String fullPath = System.IO.Path.GetTempPath() + RetornarNomeArquivo();
+            String fullPath = Path.GetTempPath() + RetornarNomeArquivo();
 
             if (File.Exists(fullPath))
                 File.Delete(fullPath);
@@ -83,8 +83,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
         }
         public void AtualizarEnderecoWebService(EndpointAddress enderecoWebService)
         {
-            BasicHttpBinding _basicHttpBinding = new BasicHttpBinding();
-            RecepcaoArquivoBlocoX = new RecepcaoSoapClient(_basicHttpBinding, enderecoWebService);
+            RecepcaoArquivoBlocoX = new RecepcaoSoapClient(new BasicHttpBinding(), enderecoWebService);
         }
 
         public byte[] ZiparXml()
@@ -141,25 +140,25 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
             {
                 // Each field is set only when its tag exists and has text, so values from an
                 // earlier response survive when the new one omits them.
-                this.XmlReponse = XmlUtil.LoadXmlResponse(response);
+                this.XmlResponse = XmlUtil.LoadXmlResponse(response);
 
-                if (XmlUtil.ExisteTagInformada(XmlReponse, "Mensagem") &&
-                    XmlUtil.ExisteConteudoNaTagInformada(XmlReponse, "Mensagem"))
-                    Mensagem = XmlUtil.RetornaValorDaTagInformada(XmlReponse, "Mensagem");
+                if (XmlUtil.ExisteTagInformada(XmlResponse, "Mensagem") &&
+                    XmlUtil.ExisteConteudoNaTagInformada(XmlResponse, "Mensagem"))
+                    Mensagem = XmlUtil.RetornaValorDaTagInformada(XmlResponse, "Mensagem");
 
-                if (XmlUtil.ExisteTagInformada(XmlReponse, "Recibo") &&
-                    XmlUtil.ExisteConteudoNaTagInformada(XmlReponse, "Recibo"))
-                    Recibo = XmlUtil.RetornaValorDaTagInformada(XmlReponse, "Recibo");
+                if (XmlUtil.ExisteTagInformada(XmlResponse, "Recibo") &&
+                    XmlUtil.ExisteConteudoNaTagInformada(XmlResponse, "Recibo"))
+                    Recibo = XmlUtil.RetornaValorDaTagInformada(XmlResponse, "Recibo");
 
-                if (XmlUtil.ExisteTagInformada(XmlReponse, "EstadoProcessamentoCodigo") &&
-                    XmlUtil.ExisteConteudoNaTagInformada(XmlReponse, "EstadoProcessamentoCodigo"))
-                    Status = (StatusRetornoBlocoX)Convert.ToInt32(XmlUtil.RetornaValorDaTagInformada(XmlReponse, "EstadoProcessamentoCodigo"));
+                if (XmlUtil.ExisteTagInformada(XmlResponse, "EstadoProcessamentoCodigo") &&
+                    XmlUtil.ExisteConteudoNaTagInformada(XmlResponse, "EstadoProcessamentoCodigo"))
+                    Status = (StatusRetornoBlocoX)Convert.ToInt32(XmlUtil.RetornaValorDaTagInformada(XmlResponse, "EstadoProcessamentoCodigo"));
             }
             catch (Exception ex)
             {
                 // Non-XML responses fall back to text matching: "INVAL"/"INVÁL" in any case means
                 // error, while "SUCESSO" is matched with exact case; anything else rethrows.
-                if ((response.ToUpper().Contains("INVAL") || response.ToUpper().Contains("INVÁL")))
+                if (response.ToUpper().Contains("INVAL") || response.ToUpper().Contains("INVÁL"))
                     this.Status = StatusRetornoBlocoX.Erro;
                 else if (response.Contains("SUCESSO"))
                     this.Status = StatusRetornoBlocoX.Sucesso;

@@ -37,7 +37,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
 
         public RecepcaoSoap RecepcaoArquivoBlocoX { get; set; }
 
-        private System.Xml.XmlDocument XmlReponse { get; set; }
+        private System.Xml.XmlDocument XmlResponse { get; set; }
 
         public string XmlRecibo { get; set; }
 
@@ -99,8 +99,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
 
         public void AtualizarEnderecoWebService(EndpointAddress enderecoWebService)
         {
-            BasicHttpBinding _basicHttpBinding = new BasicHttpBinding();
-            RecepcaoArquivoBlocoX = new RecepcaoSoapClient(_basicHttpBinding, enderecoWebService);
+            RecepcaoArquivoBlocoX = new RecepcaoSoapClient(new BasicHttpBinding(), enderecoWebService);
         }
 
         public void ConvertResponseToProperty(string response)
@@ -108,7 +107,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
             try
             {
                 // Fields whose tags are missing or empty keep their previous values.
-                XmlReponse = XmlUtil.LoadXmlResponse(response);
+                XmlResponse = XmlUtil.LoadXmlResponse(response);
 
                 if (ExisteTagInformada("Mensagem") && ExisteConteudoNaTagInformada("Mensagem"))
                     Mensagem = RetornaValorDaTagInformada("Mensagem");
@@ -124,7 +123,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
             {
                 // Uppercase matching catches "Inválido" and "INVALIDO" alike; "SUCESSO" must
                 // appear already uppercase.
-                if ((response.ToUpper().Contains("INVAL") || response.ToUpper().Contains("INVÁL")))
+                if (response.ToUpper().Contains("INVAL") || response.ToUpper().Contains("INVÁL"))
                     this.Status = StatusRetornoBlocoX.Erro;
                 else if (response.Contains("SUCESSO"))
                     this.Status = StatusRetornoBlocoX.Sucesso;
@@ -140,7 +139,7 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
         {
             // Named by RetornarNomeArquivo, as ZiparXml looks for it: dated with today's date (none
             // when TransmiteArquivo is false), so a same-day rewrite replaces the earlier file.
-            String fullPath = System.IO.Path.GetTempPath() + RetornarNomeArquivo();
+            String fullPath = Path.GetTempPath() + RetornarNomeArquivo();
 
             if (File.Exists(fullPath))
                 File.Delete(fullPath);
@@ -171,21 +170,21 @@ namespace Beltaro.BlocoX.Transmissao.PriviNia.TiposDeArquivoBlocoX
 
         private bool ExisteTagInformada(string tagName)
         {
-            return this.XmlReponse.GetElementsByTagName(tagName).Count > 0;
+            return this.XmlResponse.GetElementsByTagName(tagName).Count > 0;
         }
 
         private bool ExisteConteudoNaTagInformada(string tagName)
         {
             // Must only be called after ExisteTagInformada returns true, since it indexes the
             // first match directly.
-            return !string.IsNullOrEmpty(this.XmlReponse.GetElementsByTagName(tagName)[0].InnerText);
+            return !string.IsNullOrEmpty(this.XmlResponse.GetElementsByTagName(tagName)[0].InnerText);
         }
 
         private string RetornaValorDaTagInformada(string tagName)
         {
             // The value is trimmed, while the emptiness check above is not, so whitespace-only
             // content passes the check and yields an empty string.
-            return this.XmlReponse.GetElementsByTagName(tagName)[0].InnerText.Trim();
+            return this.XmlResponse.GetElementsByTagName(tagName)[0].InnerText.Trim();
         }
     }
 }
