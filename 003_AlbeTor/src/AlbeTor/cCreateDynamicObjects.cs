@@ -37,24 +37,22 @@ namespace AlbeTor
 
         public Panel CreateDynamicPanel(int lcX, int lcY, int szX, int szY)
         {
-            var panel1 = new System.Windows.Forms.Panel()
+            return new System.Windows.Forms.Panel()
             {
                 Location = new Point(lcX, lcY),
                 Size = new Size(szX, szY),
                 VerticalScroll = { Enabled = true, Visible = true },
             };
-            return panel1;
         }
 
         public Label CreateDynamicLabel(string sName, string sText, int lcX, int lcY, int szX, int szY, int optAlign, float fontSize)
         {
-            Label lbl_dynamic;
             // Only optAlign 1 gives a fixed-size, centred caption in white on dark cyan; every
             // other value gives an auto-sized black label on a transparent background, and szX and
             // szY are then ignored.
             if (optAlign == 1)
             {
-                lbl_dynamic = new Label()
+                return new Label()
                 {
                     Location = new Point(lcX, lcY),
                     Size = new Size(szX, szY),
@@ -66,11 +64,9 @@ namespace AlbeTor
                     Name = sName,
                     Text = sText,
                 };
-
-                return lbl_dynamic;
             }
 
-            lbl_dynamic = new Label()
+            return new Label()
             {
                 Location = new Point(lcX, lcY),
                 AutoSize = true,
@@ -82,16 +78,15 @@ namespace AlbeTor
                 Name = sName,
                 Text = sText,
             };
-            return lbl_dynamic;
         }
 
         /// <summary>
-        /// maxLenght caps how many characters the user can type; TabIndex is always 1, so several
+        /// maxLength caps how many characters the user can type; TabIndex is always 1, so several
         /// boxes on one form share the same tab order value.
         /// </summary>
-        public TextBox createDynamicTextBox(string sName, int lcX, int lcY, int szX, int szY, string text, int maxLenght)
+        public TextBox createDynamicTextBox(string sName, int lcX, int lcY, int szX, int szY, string text, int maxLength)
         {
-            TextBox txtDynamic = new TextBox()
+            return new TextBox()
             {
                 Location = new System.Drawing.Point(lcX, lcY),
                 Size = new System.Drawing.Size(szX, szY),
@@ -100,10 +95,9 @@ namespace AlbeTor
                 RightToLeft = System.Windows.Forms.RightToLeft.No,
                 Text = text,
                 TextAlign = HorizontalAlignment.Right,
-                MaxLength = maxLenght,
+                MaxLength = maxLength,
                 Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Regular, GraphicsUnit.Point, 0),
             };
-            return txtDynamic;
         }
 
         /// <summary>
@@ -111,7 +105,7 @@ namespace AlbeTor
         /// </summary>
         public MaskedTextBox createDynamicMaskedTextBox(string sName, int lcX, int lcY, int szX, int szY, string mask, string text)
         {
-            MaskedTextBox txtDynamic = new MaskedTextBox()
+            return new MaskedTextBox()
             {
                 Location = new System.Drawing.Point(lcX, lcY),
                 Size = new System.Drawing.Size(szX, szY),
@@ -122,7 +116,6 @@ namespace AlbeTor
                 TextAlign = HorizontalAlignment.Right,
                 Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Regular, GraphicsUnit.Point, 0),
             };
-            return txtDynamic;
         }
 
         public PictureBox CreateDynamicPicBox(Image iconName, string picBoxName)
@@ -134,9 +127,9 @@ namespace AlbeTor
             // Position and size are fixed here; with the default ClientSize chosen by the caller,
             // the icon sits at 426,38 and spans 100x95, so a client area narrower than 526 or
             // shorter than 133 clips it.
-            PictureBox picDynamic = new PictureBox()
+            return new PictureBox()
             {
-                Image = (Image)myIcon,
+                Image = myIcon,
                 Location = new System.Drawing.Point(426, 38),
                 Name = picBoxName,
                 Size = new System.Drawing.Size(100, 95),
@@ -144,17 +137,15 @@ namespace AlbeTor
                 TabStop = false,
                 BackgroundImageLayout = ImageLayout.Stretch,
             };
-
-            return picDynamic;
         }
 
         /// <summary>
         /// The button also receives its own Bitmap copy of imageName, drawn to the left of its
         /// text.
         /// </summary>
-        public Button CreateDynamicButton(Image imageName, string btnName, string btnText, int lcX, int LcY, int szX, int szY)
+        public Button CreateDynamicButton(Image imageName, string btnName, string btnText, int lcX, int lcY, int szX, int szY)
         {
-            Button buttonDynamic = new Button()
+            return new Button()
             {
                 FlatAppearance = { BorderColor = System.Drawing.Color.White, },
                 FlatStyle = FlatStyle.Flat,
@@ -162,7 +153,7 @@ namespace AlbeTor
                 Image = new Bitmap(imageName),
                 ImageAlign = ContentAlignment.MiddleLeft,
                 TextImageRelation = TextImageRelation.ImageBeforeText,
-                Location = new Point(lcX, LcY),
+                Location = new Point(lcX, lcY),
                 Name = btnName,
                 Size = new Size(szX, szY),
                 TabIndex = 2,
@@ -170,11 +161,9 @@ namespace AlbeTor
                 TextAlign = ContentAlignment.MiddleRight,
                 UseVisualStyleBackColor = true
             };
-
-            return buttonDynamic;
         }
 
-        public FormDTEF CreateDynamicForm(string formName, int szX, int szY, Image pibBoxImage, string pictureBoxName)
+        public FormDTEF CreateDynamicForm(string formName, int szX, int szY, Image picBoxImage, string pictureBoxName)
         {
             // Builds a borderless window with no control box that is centred on the screen;
             // KeyPreview lets the form see key presses before the focused child control does.
@@ -203,9 +192,9 @@ namespace AlbeTor
 
             // The icon is optional: a null image leaves the form with only its background, and
             // pictureBoxName is then unused.
-            if (pibBoxImage != null)
+            if (picBoxImage != null)
             {
-                dynamicForm.Controls.Add(CreateDynamicPicBox(pibBoxImage, pictureBoxName));
+                dynamicForm.Controls.Add(CreateDynamicPicBox(picBoxImage, pictureBoxName));
             }
 
             // A second layout pass so the picture box, if added, is laid out before the caller
