@@ -67,8 +67,8 @@ namespace Beltaro.Tests.Tef
         [Fact]
         public void CampoValor_DigitosEntramComoCentavosAteOitoDigitos()
         {
-            Assert.Equal("1234", cDtef.GetNonNumericData("12.34"));
-            Assert.Equal("050A", cDtef.GetNonNumericData("0,50 A"));
+            Assert.Equal("1234", cDtef.GetAlphanumericData("12.34"));
+            Assert.Equal("050A", cDtef.GetAlphanumericData("0,50 A"));
 
             var dtef = new cDtef();
             var pValor = new StringBuilder();

@@ -14,11 +14,11 @@ namespace AlbeTor
     public class cDtef
     { 
         #region GLOBAL
-        private static String _stringGlobal;
-        public static String Expired
+        private static String _estadoTela;
+        public static String EstadoTela
         {
-            get { return _stringGlobal; }
-            set { _stringGlobal = value; }
+            get { return _estadoTela; }
+            set { _estadoTela = value; }
         }
 
         #region IMPORT DLL
@@ -689,7 +689,7 @@ namespace AlbeTor
             oForm = createObj.CreateDynamicForm("frmmensagem", 533, 210, imagem, "picBox1");
             lblDescricao = createObjMensagem.CreateDynamicLabel("lblDescricao", "Inciando JallaLio........", -1, 1, 533, 28, 1, 10.75f);
             
-            oForm.KeyDown += form_keypress;
+            oForm.KeyDown += form_KeyDown;
             
             oForm.Controls.Add(lblDllversion);
             oForm.Controls.Add(lblDescricao);
@@ -876,7 +876,7 @@ namespace AlbeTor
                 int n = 0;
                 int m = 0;
 
-                // Parte 3: usuário seleciona a transação pendente
+                // Usuário seleciona a transação pendente
                 foreach (string sOpcoes in pOpcoes.ToString().Split(new[] { '#' }))
                 {
                     // sOpcoes already comes from a split on '#', so this second split always
@@ -926,14 +926,12 @@ namespace AlbeTor
                     {
                         sOpcao = "R$ " + sOpcao;
                     }
-                    menuOptions.Add(Int32.Parse(pos[0].ToString().Replace("(", "")), sOpcao);
+                    menuOptions.Add(Int32.Parse(pos[0].Replace("(", "")), sOpcao);
                 }
            }
 
             iResultado = MostraForm(pLabel.ToString(), "SelecionaOpcao", out sResposta);
-            // Both string.Empty and "" are the same value, and the null check comes last, after
-            // two comparisons that already handle a null reference without throwing.
-            if (sResposta == string.Empty || sResposta == "" || sResposta == null)
+            if (string.IsNullOrEmpty(sResposta))
             {
                 return -1;
             }
@@ -1040,17 +1038,17 @@ namespace AlbeTor
                 dialogResult = MessageBox.Show(pMensagem.ToString(), "", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
                 if (dialogResult == DialogResult.Yes)
                 {
-                    Expired = "";
+                    EstadoTela = "";
                     return 0;
                 }
                 else if (dialogResult == DialogResult.No)
                 {
-                    Expired = "";
+                    EstadoTela = "";
                     return 1;
                 }
             }
 
-            Expired = "";
+            EstadoTela = "";
 
             // For an empty message, or a dialog closed another way, this method returns the
             // iResultado field. That field keeps its value from the previous call unless the
@@ -1080,22 +1078,22 @@ namespace AlbeTor
             CheckForIllegalCrossThreadCalls = true;
             btnHome.Enabled = true;
             btnNext.Enabled = true;
-            TextBox rtbMensagem = new TextBox();
+            TextBox tbMensagem = new TextBox();
             // sMensagem is set by Direcao_OnMensagem. A message starting with "VALOR ORIGINAL" is
             // regrouped into two lines: lines 1 and 2 are joined with a space, line 3 starts a new
             // line, and line 4 is appended with a space. The message must contain at least four
             // '\n'-separated lines, or opcoes[j] throws.
             if (sMensagem.Length > 0 && sMensagem.StartsWith("VALOR ORIGINAL"))
             {
-                rtbMensagem.Location = new Point(16, 34);
-                rtbMensagem.Size = new Size(400, 79);
-                rtbMensagem.Font = new Font("Verdana", 10.75F, FontStyle.Bold);
-                rtbMensagem.Multiline = true;
-                rtbMensagem.Enabled = false;
-                rtbMensagem.Text = sMensagem;
-                rtbMensagem.Visible = true;
+                tbMensagem.Location = new Point(16, 34);
+                tbMensagem.Size = new Size(400, 79);
+                tbMensagem.Font = new Font("Verdana", 10.75F, FontStyle.Bold);
+                tbMensagem.Multiline = true;
+                tbMensagem.Enabled = false;
+                tbMensagem.Text = sMensagem;
+                tbMensagem.Visible = true;
 
-                string sOriginal = rtbMensagem.Text;
+                string sOriginal = tbMensagem.Text;
                 string texto = "";
                 string textoAux = "";
                 int j = 0;
@@ -1106,22 +1104,22 @@ namespace AlbeTor
                     {
                         if (i != 3)
                         {
-                            texto = textoAux + " " + opcoes[j].ToString();
+                            texto = textoAux + " " + opcoes[j];
                         }
                         else
                         {
-                            texto = textoAux + Environment.NewLine + opcoes[j].ToString();
+                            texto = textoAux + Environment.NewLine + opcoes[j];
                         }
                     }
                     else
                     {
-                        texto = opcoes[j].ToString();
+                        texto = opcoes[j];
                     }
                     textoAux = texto;
                     j++;
                 }
-                rtbMensagem.Text = texto;
-                oForm.Controls.Add(rtbMensagem);
+                tbMensagem.Text = texto;
+                oForm.Controls.Add(tbMensagem);
             }
 
             if (pMensagem.Length > 0)
@@ -1159,7 +1157,7 @@ namespace AlbeTor
 
                 // This holds the screen for 4 seconds only when the "VALOR ORIGINAL" box above was
                 // filled.
-                if (rtbMensagem.Text.Length > 0)
+                if (tbMensagem.Text.Length > 0)
                 {
                     btnNext.Visible = false;
                     btnHome.Visible = false;
@@ -1226,7 +1224,7 @@ namespace AlbeTor
                     lblDescricaoOriginal.Text = pMensagem.ToString();
                     lblDescricaoOriginal.Visible = true;
 
-                    btnNext.FlatAppearance.BorderSize = Size.Empty.Width;
+                    btnNext.FlatAppearance.BorderSize = 0;
                     btnNext.FlatAppearance.BorderColor = Color.White;
                     btnNext.Focus();
                 }
@@ -1272,22 +1270,21 @@ namespace AlbeTor
         
         public void Direcao_OnPreviewComprovante(System.Text.StringBuilder oComprovante)
         {
-            int iRetorno = 0;
             MessageBox.Show(@"!");
             
             if (enableTracer)
             {
-                tracecode.saveTraceLogDtef("Direcao_OnPreviewComprovante", iRetorno);
+                tracecode.saveTraceLogDtef("Direcao_OnPreviewComprovante", 0);
             }
         }
 
         public int Direcao_OnOperacaoCancelada()
         {
             // The driver polls this callback. Returning 1 reports that the operator cancelled,
-            // which is signalled only when Escape set Expired to "EscapePressed" through
-            // form_keypress or a menu cancel in MostraForm. MostraForm resets Expired to null on
+            // which is signalled only when Escape set EstadoTela to "EscapePressed" through
+            // form_KeyDown or a menu cancel in MostraForm. MostraForm resets EstadoTela to null on
             // every prompt.
-            if (Expired == "EscapePressed")
+            if (EstadoTela == "EscapePressed")
             {
                 bPDVOperadorCancelaOperacao = false;
 
@@ -1328,7 +1325,7 @@ namespace AlbeTor
         }
         #endregion
 
-        #region METODS
+        #region METHODS
         #region DLL.DPOSDRV
 
         public void ObtemComprovanteTransacao(int iNumeroControle, out string sComprovante, out string sComprovanteReduzido)
@@ -1347,11 +1344,11 @@ namespace AlbeTor
             byte[] bComprovanteReduzido = new byte[320];
             // "{0:d6}" zero-pads to six digits, for example 42 becomes "000042". Values of more
             // than six digits are not truncated.
-            System.Text.StringBuilder sThreadId = new System.Text.StringBuilder(string.Format("{0:d6}", iNumeroControle));
+            System.Text.StringBuilder sNumeroControle = new System.Text.StringBuilder(string.Format("{0:d6}", iNumeroControle));
 
             dllObtemComprovanteTransacao = (_ObtemComprovanteTransacao)GetDelegateFromDLL("ObtemComprovanteTransacao", typeof(_ObtemComprovanteTransacao));
 
-            if (dllObtemComprovanteTransacao(sThreadId, bComprovante, bComprovanteReduzido) == 0)
+            if (dllObtemComprovanteTransacao(sNumeroControle, bComprovante, bComprovanteReduzido) == 0)
             {
                 sComprovante = System.Text.Encoding.ASCII.GetString(bComprovante);
                 sComprovanteReduzido = System.Text.Encoding.ASCII.GetString(bComprovanteReduzido);
@@ -1374,13 +1371,13 @@ namespace AlbeTor
 
             // "{0,-20}" left-aligns and pads with spaces, so the driver gets its fixed 20, 20 and
             // 256-character fields; longer text is passed whole.
-            System.Text.StringBuilder sNomeAutomacao1 = new System.Text.StringBuilder(string.Format("{0,-20}", sNomeAutomacao));
-            System.Text.StringBuilder sVersaoAutomacao1 = new System.Text.StringBuilder(string.Format("{0,-20}", sVersaoAutomacao));
-            System.Text.StringBuilder sReservado1 = new System.Text.StringBuilder(string.Format("{0,-256}", sReservado));
+            System.Text.StringBuilder nomeAutomacao = new System.Text.StringBuilder(string.Format("{0,-20}", sNomeAutomacao));
+            System.Text.StringBuilder versaoAutomacao = new System.Text.StringBuilder(string.Format("{0,-20}", sVersaoAutomacao));
+            System.Text.StringBuilder reservado = new System.Text.StringBuilder(string.Format("{0,-256}", sReservado));
 
             dllIdentificacaoAutomacaoComercial = (_IdentificacaoAutomacaoComercial)GetDelegateFromDLL("IdentificacaoAutomacaoComercial", typeof(_IdentificacaoAutomacaoComercial));
             
-            int iRetorno = dllIdentificacaoAutomacaoComercial(sNomeAutomacao1, sVersaoAutomacao1, sReservado1);
+            int iRetorno = dllIdentificacaoAutomacaoComercial(nomeAutomacao, versaoAutomacao, reservado);
 
             if (!bManterDLLCarregada)
             {
@@ -1454,16 +1451,7 @@ namespace AlbeTor
             // Convert.ToInt16 later accepts the trailing space.
             String mensagem = sender.ToString().Replace("System.Windows.Forms.Button, Text:", "");
 
-            string[] splitText = new[] { mensagem };
-
-            string horaSplit = "";
-
-            foreach (String pos in splitText)
-            {
-                horaSplit = pos.Split('-')[0].ToString();                   
-            }
-
-            FormDTEF.sOpcao = horaSplit;
+            FormDTEF.sOpcao = mensagem.Split('-')[0];
 
             oForm.DialogResult = DialogResult.OK;
         }
@@ -1495,11 +1483,11 @@ namespace AlbeTor
             oForm.DialogResult = DialogResult.Cancel;
         }
 
-        private void form_keypress(object sender, KeyEventArgs e)
+        private void form_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Escape)            
             {
-                Expired = "EscapePressed";
+                EstadoTela = "EscapePressed";
                 oForm.DialogResult = DialogResult.Cancel; 
             }
         }
@@ -1533,7 +1521,7 @@ namespace AlbeTor
                 }
                 else if (KeyAscii != 8 && KeyAscii != Convert.ToChar(Keys.Delete))
                 {
-                    str = str + Convert.ToChar(KeyAscii).ToString();
+                    str = str + KeyAscii.ToString();
                 }
 
                 if (str.Length == 0)
@@ -1614,7 +1602,7 @@ namespace AlbeTor
                 dgDataGridView.DefaultCellStyle.BackColor = Color.DarkCyan;
 
                 string[] valor = sOpcoes.Split(')');
-                if (String.IsNullOrEmpty(strNext) || valor[0].ToString() == '-'.ToString())
+                if (String.IsNullOrEmpty(strNext) || valor[0] == "-")
                 {
                     strNext = ".";
                     vValueName = 1;
@@ -1623,25 +1611,25 @@ namespace AlbeTor
                 {
                     if (strNext == ".")
                     {
-                        strNext = valor[0].ToString();
+                        strNext = valor[0];
                     }
                     else
                     {
                         if (strNext.StartsWith("Data"))
                         {
-                            strOne = "Hora(" + valor[0].ToString();                            
+                            strOne = "Hora(" + valor[0];                            
                         }
                         else
                         {
-                            strOne = valor[0].ToString();
+                            strOne = valor[0];
 
                             if (strOne.StartsWith("Bandeira"))
                             {
-                                strOne = valor[0].ToString().PadRight(14, Convert.ToChar(" ")).Substring(0, 14);
+                                strOne = valor[0].PadRight(14, ' ').Substring(0, 14);
                             }
                         }
 
-                        dgDataGridView.Rows.Add(new object[] { strNext + ")".PadRight(5, Convert.ToChar(" ")), strOne + ")".PadRight(8, Convert.ToChar(" ")) });             
+                        dgDataGridView.Rows.Add(new object[] { strNext + ")".PadRight(5, ' '), strOne + ")".PadRight(8, ' ') });             
                         strNext = ".";
                         strOne = "";
                     }                                       
@@ -1662,11 +1650,11 @@ namespace AlbeTor
                 bool valueOption = value[0].StartsWith("Valor");
                 if (textOption)
                 {
-                    sOption = value[0].ToString() + ")";
+                    sOption = value[0] + ")";
                 }
                 if (valueOption)
                 {
-                    sOption = sOption + " " + value[0].ToString() + ")";
+                    sOption = sOption + " " + value[0] + ")";
                 }                             
             }
 
@@ -1701,7 +1689,7 @@ namespace AlbeTor
                 }
                 else if (KeyAscii != 8 && KeyAscii != Convert.ToChar(Keys.Delete))
                 {
-                    str = str + Convert.ToChar(KeyAscii).ToString();
+                    str = str + KeyAscii.ToString();
                 }
 
                 if (str.Length == 0)
@@ -1859,12 +1847,11 @@ namespace AlbeTor
             }
         }
 
-        public static string GetNonNumericData(string input)
+        public static string GetAlphanumericData(string input)
         {
-            // Despite the name, this keeps only ASCII letters and digits and drops everything
-            // else, for example "12/34" becomes "1234" and "0.50" becomes "050".
-            Regex rgx = new Regex("[^a-zA-Z0-9]");
-            return rgx.Replace(input, "");
+            // Keeps only ASCII letters and digits and drops everything else, for example "12/34"
+            // becomes "1234" and "0.50" becomes "050".
+            return new Regex("[^a-zA-Z0-9]").Replace(input, "");
         }
         #endregion
 
@@ -1880,7 +1867,7 @@ namespace AlbeTor
 
             sResposta = "";
 
-            Expired = null;
+            EstadoTela = null;
 
             oForm.Visible = false;
             
@@ -1903,13 +1890,13 @@ namespace AlbeTor
                     sDadosCanc = sDadosCanc.Replace("VALOR A CANC", "\r\nVALOR A CANC: ");
                     sDadosCanc = sDadosCanc.Replace("DOC", "\r\nDOC: ");
 
-                    TextBox rtbMensagem = new TextBox();
-                    rtbMensagem.Location = new Point(16, 34);
-                    rtbMensagem.Size = new Size(400, 79);
-                    rtbMensagem.Font = new Font("Verdana", 10.75F, FontStyle.Bold);
-                    rtbMensagem.Multiline = true;
-                    rtbMensagem.Enabled = false;
-                    rtbMensagem.Text = sDadosCanc;
+                    TextBox tbMensagem = new TextBox();
+                    tbMensagem.Location = new Point(16, 34);
+                    tbMensagem.Size = new Size(400, 79);
+                    tbMensagem.Font = new Font("Verdana", 10.75F, FontStyle.Bold);
+                    tbMensagem.Multiline = true;
+                    tbMensagem.Enabled = false;
+                    tbMensagem.Text = sDadosCanc;
 
                     btnNext = createObj.CreateDynamicButton(getImage("Next_48"), "Next", "Confirmar (Enter)", 150, 133, 167, 48);
                     btnHome = createObj.CreateDynamicButton(getImage("Home_48"), "Home", "Sair (Esc)", 323, 133, 167, 48);
@@ -1921,7 +1908,7 @@ namespace AlbeTor
                     oForm.Controls.Add(btnNext);
                     oForm.Controls.Add(btnHome);
                     oForm.Controls.Add(lblDescricao);
-                    oForm.Controls.Add(rtbMensagem);
+                    oForm.Controls.Add(tbMensagem);
                     oForm.Controls.Add(lblDllversion);
                     if (oForm.ShowDialog() == DialogResult.Cancel)
                     {
@@ -1964,28 +1951,28 @@ namespace AlbeTor
                 else if (sTexto == "EntraData")
                 {
                     txtCampo = createObj.createDynamicMaskedTextBox("txtCampo", 16, 52, 73, 26, "00/00/00", string.Empty);
-                    Expired = sTexto;
+                    EstadoTela = sTexto;
 
                 }
                 else if (sTexto == "EntraCartao")
                 {
                     tbCampo = createObj.createDynamicTextBox("txtCampo", 16, 52, 155, 27, string.Empty, 19);
-                    Expired = sTexto;
+                    EstadoTela = sTexto;
                 }
                 else if (sTexto == "EntraNumero" && sLabel.Contains("NUMERO PARCELAS"))
                 {
                     tbCampo = createObj.createDynamicTextBox("txtCampo", 16, 52, 73, 10, string.Empty, 2);
-                    Expired = sTexto;
+                    EstadoTela = sTexto;
                 }
                 else if (sTexto == "EntraNumero")
                 {
                     tbCampo = createObj.createDynamicTextBox("txtCampo", 16, 52, 73, 26, string.Empty, 6);
-                    Expired = sTexto;
+                    EstadoTela = sTexto;
                 }
                 else
                 {
                     txtCampo = createObj.createDynamicMaskedTextBox("txtCampo", 16, 52, 226, 27, null, string.Empty);
-                    Expired = sTexto;
+                    EstadoTela = sTexto;
                 }
 
                 lblDescricao = createObj.CreateDynamicLabel("lblDescricao", sLabel, -1, 1, 533, 28, 1, 10.75f);
@@ -2034,18 +2021,18 @@ namespace AlbeTor
                 }
                 else if (sTexto == "EntraCartao" || sTexto == "EntraCodigoSeguranca" || sTexto == "EntraNumero")
                 {
-                    sResposta = GetNonNumericData(tbCampo.Text);
+                    sResposta = GetAlphanumericData(tbCampo.Text);
                 }
                 else if (sTexto == "EntraValor")
                 {
-                    sResposta = GetNonNumericData(tbCampo.Text);
+                    sResposta = GetAlphanumericData(tbCampo.Text);
                     // The amount is sent as twelve digits in cents, for example "12.34" becomes
                     // "1234" and then "000000001234".
                     sResposta = sResposta.PadLeft(12, '0');
                 }
                 else
                 {
-                    sResposta = GetNonNumericData(txtCampo.Text);
+                    sResposta = GetAlphanumericData(txtCampo.Text);
                 }
 
                 sMensagem = string.Empty;
@@ -2057,7 +2044,7 @@ namespace AlbeTor
             // "KeyPreview" request, falls to the end and returns 0 with an empty answer.
             if (sOption.IndexOf(sTexto) >= 0 && menuOptions.Count >0)
             {
-                if (sLabel.ToString() == "Transações pendentes no sistema:")
+                if (sLabel == "Transações pendentes no sistema:")
                 {
                     bTelaTransacoesPendentes = true;
                     oForm = createObj.CreateDynamicForm(sLabel, 316, 501, imagem, "picBox1");
@@ -2082,17 +2069,12 @@ namespace AlbeTor
                 foreach (KeyValuePair<int, string> valor in menuOptions)
 
                 {
-                    sLabelOption = valor.Key.ToString() + " - " + valor.Value.ToString();
+                    sLabelOption = valor.Key.ToString() + " - " + valor.Value;
 
                     iLargura = 250;
 
                     iAltura = 48;
-                    string NameLGButton = "newButton_" + vPos;                    
-                    Button btButton = new Button();
-                    btButton.Name = NameLGButton;
-                    btButton.Text = NameLGButton;
-
-                    btButton = createObj.CreateDynamicButton(getImage("LoginButton"), btButton.Name, sLabelOption, 30, y, iLargura, iAltura);
+                    Button btButton = createObj.CreateDynamicButton(getImage("LoginButton"), "newButton_" + vPos, sLabelOption, 30, y, iLargura, iAltura);
                     btButton.FlatAppearance.BorderColor = Color.FromArgb(0, 128, 128);
                     pnPanel.Controls.Add(btButton);
                     btButton.Click += new EventHandler(newButton_Click);
@@ -2109,7 +2091,7 @@ namespace AlbeTor
 
                 int posYButton = 300;
 
-                if (sLabel.ToString() == "Transações pendentes no sistema:")
+                if (sLabel == "Transações pendentes no sistema:")
                 {
                     btnTipoFin7 = createObj.CreateDynamicButton(getImage("Next_48"), "btnTipoFin7", "OK (Enter)", 22, 330, 123, 48);
                     btnTipoFin8 = createObj.CreateDynamicButton(getImage("Home_48"), "btnTipoFin8", "Sair (Esc)", 170, 330, 123, 48);
@@ -2127,7 +2109,7 @@ namespace AlbeTor
 
                 lblDescricao = createObj.CreateDynamicLabel("lblDescricao", sLabel, -1, 1, 339, 22, 1, 9.75f);
 
-                if (sLabel.ToString() == "Transações pendentes no sistema:")
+                if (sLabel == "Transações pendentes no sistema:")
                 {
                     dgDataGridView = createObj.CreateDynamicDataGridView(2, 385, 339, 90, 9.75f, 2);
                     oForm.Controls.Add(dgDataGridView);
@@ -2141,7 +2123,7 @@ namespace AlbeTor
                 oForm.Controls.Add(lblDescricao);
                 oForm.Controls.Add(lblDllversion);
 
-                Expired = sTexto;
+                EstadoTela = sTexto;
                 // No option is chosen until a button of this menu is clicked.
                 FormDTEF.sOpcao = "";
                 btnTipoFin1.Select();
@@ -2152,13 +2134,13 @@ namespace AlbeTor
                     // Cancelling the pending transactions menu does not set "EscapePressed", so
                     // Direcao_OnOperacaoCancelada does not report an operator cancel for that
                     // screen.
-                    if (sLabel.ToString() != "Transações pendentes no sistema:")
+                    if (sLabel != "Transações pendentes no sistema:")
                     {
-                        Expired = "EscapePressed";
+                        EstadoTela = "EscapePressed";
                     }
                     else
                     {
-                        Expired = "SelecionaOpcao";
+                        EstadoTela = "SelecionaOpcao";
                     }
 
 
@@ -2454,7 +2436,7 @@ namespace AlbeTor
             // was passed.
             if (NumeroControle != null)
             {
-                if (NumeroControle.ToString().Length > 0)
+                if (NumeroControle.Length > 0)
                 {
                     try
                     {
