@@ -23,13 +23,10 @@ namespace PriviNia.Business.Promotion
             try
             {
                 EventViewerHelper.RegistrarMensagem("GetCurrentPromosEx_Envio", atendimento.AsJson(), EventLogEntryType.Information);
-                AtendimentoEx retorno = new AtendimentoEx();
                 PromoUtils promoUtils = new PromoUtils();
                 // The sale passed in is totalled and renumbered in place, so the caller's object
                 // is changed as well as returned.
-                retorno = promoUtils.GetCurrentPromos(atendimento);
-                promoUtils = null;
-                return retorno;
+                return promoUtils.GetCurrentPromos(atendimento);
             }
             catch (Exception e)
             {
@@ -75,7 +72,7 @@ namespace PriviNia.Business.Promotion
                     IdSku = 0,
                     CodigoBarra = "",
                     Qtde = Decimal.One,
-                    PrecoOriginal = (decimal)125.39,
+                    PrecoOriginal = 125.39m,
                     CodArtigo = "000008"
                 });
                 atendimento.AddItem(new Item
@@ -83,7 +80,7 @@ namespace PriviNia.Business.Promotion
                     IdSku = 0,
                     CodigoBarra = "",
                     Qtde = Decimal.One,
-                    PrecoOriginal = (decimal)125.39,
+                    PrecoOriginal = 125.39m,
                     CodArtigo = "000008"
                 });
                 atendimento.AddItem(new Item
@@ -91,7 +88,7 @@ namespace PriviNia.Business.Promotion
                     IdSku = 0,
                     CodigoBarra = "",
                     Qtde = Decimal.One,
-                    PrecoOriginal = (decimal)125.39,
+                    PrecoOriginal = 125.39m,
                     CodArtigo = "000008"
                 });
                 
@@ -100,7 +97,7 @@ namespace PriviNia.Business.Promotion
                 atendimento.AddPagamento(new Pagamento
                 {
                     IdTipoPgto = 3,
-                    Valor = (decimal)125.39
+                    Valor = 125.39m
                 });
 
                 // The array has exactly two slots. Slot 0 and slot 1 are filled below, and a third
@@ -255,10 +252,8 @@ namespace PriviNia.Business.Promotion
 
             try
             {
-                PrmPromocao[] retorno = new PrmPromocao[0];
                 PromoUtils promoUtils = new PromoUtils();
-                retorno = promoUtils.GetActivePromotions();
-                return retorno;
+                return promoUtils.GetActivePromotions();
             }
             catch (Exception e)
             {
@@ -277,11 +272,8 @@ namespace PriviNia.Business.Promotion
 
             try
             {
-                PrmPromocao retorno = new PrmPromocao();
                 PromoUtils promoUtils = new PromoUtils();
-                retorno = promoUtils.GetPromocao(idPromocao);
-                promoUtils = null;
-                return retorno;
+                return promoUtils.GetPromocao(idPromocao);
             }
             catch (Exception e)
             {
@@ -299,10 +291,8 @@ namespace PriviNia.Business.Promotion
 
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromoUtils promoUtils = new PromoUtils();
-                retorno = promoUtils.GetConsultaCupom(codigoCupom);
-                return retorno;
+                return promoUtils.GetConsultaCupom(codigoCupom);
             }
             catch (Exception e)
             {
@@ -321,10 +311,8 @@ namespace PriviNia.Business.Promotion
 
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromoUtils promoUtils = new PromoUtils();
-                retorno = promoUtils.GetConsultaCupomTag(cupom);
-                return retorno;
+                return promoUtils.GetConsultaCupomTag(cupom);
             }
             catch (Exception e)
             {
@@ -343,10 +331,8 @@ namespace PriviNia.Business.Promotion
 
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromoUtils promoUtils = new PromoUtils();
-                retorno = promoUtils.GetUtilizaCupom(cupons);
-                return retorno;
+                return promoUtils.GetUtilizaCupom(cupons);
             }
             catch (Exception e)
             {
@@ -366,10 +352,8 @@ namespace PriviNia.Business.Promotion
 
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromoUtils promoUtils = new PromoUtils();
-                retorno = promoUtils.GetUtilizaCupomTag(cupom);
-                return retorno;
+                return promoUtils.GetUtilizaCupomTag(cupom);
             }
             catch (Exception e)
             {
@@ -388,10 +372,8 @@ namespace PriviNia.Business.Promotion
 
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromoUtils promoUtils = new PromoUtils();
-                retorno = promoUtils.GetImprimirCupom(source);
-                return retorno;
+                return promoUtils.GetImprimirCupom(source);
             }
             catch (Exception e)
             {
@@ -410,10 +392,8 @@ namespace PriviNia.Business.Promotion
 
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromoUtils promoUtils = new PromoUtils();
-                retorno = promoUtils.GetReimprimirCupom(source);
-                return retorno;
+                return promoUtils.GetReimprimirCupom(source);
             }
             catch (Exception e)
             {

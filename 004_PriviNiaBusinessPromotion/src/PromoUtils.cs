@@ -58,7 +58,7 @@ namespace PriviNia.Business.Promotion
             try
             {
 
-                List<Product> _Product = new List<Product>();
+                List<Product> products = new List<Product>();
 
                 // Returns early when no item is missing an id, so the service is not called. The
                 // orderby and select have no effect on the count.
@@ -69,16 +69,14 @@ namespace PriviNia.Business.Promotion
                     return items;
 
 
-                PromotionProductResult result = new PromotionProductResult();
-
                 foreach (Item item in items.Where(p => (p.IdSku == 0 || p.IdArtigo == 0)))
-                    _Product.Add(new Product { CodBarra = item.CodigoBarra.Trim(), CodArtigo = item.CodArtigo.Trim(), SeqItem = item.SeqItem });
+                    products.Add(new Product { CodBarra = item.CodigoBarra.Trim(), CodArtigo = item.CodArtigo.Trim(), SeqItem = item.SeqItem });
 
-                if (_Product.Count == 0)
+                if (products.Count == 0)
                     return items;
 
 
-                result = clientHost.GetProductSkuArtigo(_Product);
+                PromotionProductResult result = clientHost.GetProductSkuArtigo(products);
 
                 // If the service reports failure, its message becomes the exception. A successful
                 // result with a null ProductList leaves the items as they were.
@@ -102,7 +100,7 @@ namespace PriviNia.Business.Promotion
                 }
                 else
                 {
-                    throw (new Exception(result.Mensagem));
+                    throw new Exception(result.Mensagem);
                 }
 
                 return items;
@@ -169,8 +167,7 @@ namespace PriviNia.Business.Promotion
             try
             {
                 //Retorna o Primeiro registro da lista de promoçoes ativas caso exista algum registro, caso não exista retorna null
-                PrmPromocao retorno = GetActivePromotions().Where(it => it.IdPromocao == idPromocao).FirstOrDefault();
-                return retorno;
+                return GetActivePromotions().Where(it => it.IdPromocao == idPromocao).FirstOrDefault();
             }
             catch (Exception e)
             {
@@ -189,10 +186,8 @@ namespace PriviNia.Business.Promotion
         {
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromotionClient promoCalc = new PromotionClient(SelfHostConfiguration.GetAddress());
-                retorno = promoCalc.GetConsultaCupom(codigoCupom);
-                return retorno;
+                return promoCalc.GetConsultaCupom(codigoCupom);
             }
             catch (Exception e)
             {
@@ -213,10 +208,8 @@ namespace PriviNia.Business.Promotion
         {
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromotionClient promoCalc = new PromotionClient(SelfHostConfiguration.GetAddress());
-                retorno = promoCalc.GetConsultaCupomTag(cupom);
-                return retorno;
+                return promoCalc.GetConsultaCupomTag(cupom);
             }
             catch (Exception e)
             {
@@ -236,10 +229,8 @@ namespace PriviNia.Business.Promotion
         {
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromotionClient promoCalc = new PromotionClient(SelfHostConfiguration.GetAddress());
-                retorno = promoCalc.UtilizaCupom(cupons);
-                return retorno;
+                return promoCalc.UtilizaCupom(cupons);
             }
             catch (Exception e)
             {
@@ -254,10 +245,8 @@ namespace PriviNia.Business.Promotion
         {
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromotionClient promoCalc = new PromotionClient(SelfHostConfiguration.GetAddress());
-                retorno = promoCalc.UtilizaCupomTag(cupom);
-                return retorno;
+                return promoCalc.UtilizaCupomTag(cupom);
             }
             catch (Exception e)
             {
@@ -272,10 +261,8 @@ namespace PriviNia.Business.Promotion
         {
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromotionClient promoCalc = new PromotionClient(SelfHostConfiguration.GetAddress());
-                retorno = promoCalc.ImprimirCupom(source);
-                return retorno;
+                return promoCalc.ImprimirCupom(source);
             }
             catch (Exception e)
             {
@@ -290,10 +277,8 @@ namespace PriviNia.Business.Promotion
         {
             try
             {
-                PromocaoCupomResult retorno = new PromocaoCupomResult();
                 PromotionClient promoCalc = new PromotionClient(SelfHostConfiguration.GetAddress());
-                retorno = promoCalc.ReimprimirCupom(source);
-                return retorno;
+                return promoCalc.ReimprimirCupom(source);
             }
             catch (Exception e)
             {

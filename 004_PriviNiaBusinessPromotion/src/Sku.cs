@@ -36,15 +36,12 @@ namespace PriviNia.Business.Promotion
             set { _descItemFiscal = value; }
         }
 
-        /// <summary>
-        /// The field is _deskSku, while the property is DesSku.
-        /// </summary>
-        private string _deskSku;
+        private string _desSku;
 
         public string DesSku
         {
-            get { return _deskSku; }
-            set { _deskSku = value; }
+            get { return _desSku; }
+            set { _desSku = value; }
         }
 
         private string _codigoBarra;
