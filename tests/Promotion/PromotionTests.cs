@@ -9,7 +9,7 @@ using Xunit;
 namespace Beltaro.Tests.Promotion
 {
     /// <summary>
-    /// Jobs P1-P10 through PromoBase against a fresh promotion service stand-in per test
+    /// Each PromoBase call against a fresh promotion service stand-in per test
     /// (stubs/PromotionService with its promocoes.json), then the rules they rest on.
     /// </summary>
     public class PromotionTests : IDisposable
@@ -53,7 +53,7 @@ namespace Beltaro.Tests.Promotion
         }
 
         [Fact]
-        public void P1_GetCurrentPromosEx_TotalsLooksUpIdsAndReturnsTheCustomersPromotions()
+        public void GetCurrentPromosEx_TotalsLooksUpIdsAndReturnsTheCustomersPromotions()
         {
             AtendimentoEx venda = _promo.GetCurrentPromosEx(Venda(Item("7890000000017", "", 2, 59.90m), Item("", "000009", 1, 10m)));
 
@@ -64,7 +64,7 @@ namespace Beltaro.Tests.Promotion
         }
 
         [Fact]
-        public void P2_GetCurrentPromosFakeEx_ReturnsTheSampleSale()
+        public void GetCurrentPromosFakeEx_ReturnsTheSampleSale()
         {
             AtendimentoEx venda = _promo.GetCurrentPromosFakeEx();
 
@@ -75,13 +75,13 @@ namespace Beltaro.Tests.Promotion
         }
 
         [Fact]
-        public void P3_GetActivePromotionsEx_ListsTheActivePromotions()
+        public void GetActivePromotionsEx_ListsTheActivePromotions()
         {
             Assert.Equal(new[] { 3001, 3002 }, _promo.GetActivePromotionsEx().Select(p => p.IdPromocao));
         }
 
         [Fact]
-        public void P4_GetPromocaoEx_ReturnsThePromotionWithThatId()
+        public void GetPromocaoEx_ReturnsThePromotionWithThatId()
         {
             PrmPromocao promocao = _promo.GetPromocaoEx(3002);
 
@@ -90,19 +90,19 @@ namespace Beltaro.Tests.Promotion
         }
 
         [Fact]
-        public void P5_GetConsultaCupomEx_FindsAValidUnusedCoupon()
+        public void GetConsultaCupomEx_FindsAValidUnusedCoupon()
         {
             Assert.True(_promo.GetConsultaCupomEx("PIN3001A").Resultado);
         }
 
         [Fact]
-        public void P6_GetConsultaCupomTagEx_FindsTheCouponOfItsPromotion()
+        public void GetConsultaCupomTagEx_FindsTheCouponOfItsPromotion()
         {
             Assert.True(_promo.GetConsultaCupomTagEx(new PromotionConsultaCupom { CodigoCupom = "PIN3002A", IdPromocao = 3002 }).Resultado);
         }
 
         [Fact]
-        public void P7_GetUtilizaCupomEx_UsesTheCoupons()
+        public void GetUtilizaCupomEx_UsesTheCoupons()
         {
             PromocaoCupomResult retorno = _promo.GetUtilizaCupomEx(new[] { new PromotionCupom { CodigoCupom = "PIN3001A", IdPromocao = 3001 }, new PromotionCupom { CodigoCupom = "PIN3002A", IdPromocao = 3002 } });
 
@@ -111,20 +111,20 @@ namespace Beltaro.Tests.Promotion
         }
 
         [Fact]
-        public void P8_GetUtilizaCupomTagEx_UsesTheCoupon()
+        public void GetUtilizaCupomTagEx_UsesTheCoupon()
         {
             Assert.True(_promo.GetUtilizaCupomTagEx(new PromotionCupom { CodigoCupom = "PIN3002B", IdPromocao = 3002 }).Resultado);
             Assert.False(_promo.GetConsultaCupomEx("PIN3002B").Resultado);
         }
 
         [Fact]
-        public void P9_GetImprimirCupomEx_PrintsTheCoupon()
+        public void GetImprimirCupomEx_PrintsTheCoupon()
         {
             Assert.True(_promo.GetImprimirCupomEx(PinCode("PIN3001A", 3001)).Resultado);
         }
 
         [Fact]
-        public void P10_GetReimprimirCupomEx_ReprintsOnlyAPrintedCoupon()
+        public void GetReimprimirCupomEx_ReprintsOnlyAPrintedCoupon()
         {
             Assert.False(_promo.GetReimprimirCupomEx(PinCode("PIN3001A", 3001)).Resultado);
             _promo.GetImprimirCupomEx(PinCode("PIN3001A", 3001));

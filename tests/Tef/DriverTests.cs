@@ -11,7 +11,7 @@ using static Beltaro.Tests.Tef.Telas;
 namespace Beltaro.Tests.Tef
 {
     /// <summary>
-    /// Jobs T1-T14 through cDtef with the TEF driver stand-in (stubs/Dposdrv), each screen answered
+    /// Each call of cDtef with the TEF driver stand-in (stubs/Dposdrv), each screen answered
     /// from the test. Each test starts with no transaction kept by the driver.
     /// </summary>
     [Collection("Tef")]
@@ -54,14 +54,14 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T01_Load_ShowsIdleScreenWithVersions()
+        public void Load_ShowsIdleScreenWithVersions()
         {
             Assert.Equal("Inciando JallaLio........", dtef.lblDescricao.Text);
             Assert.Contains("JallaLio - 1.0.1.3", dtef.lblDllversion.Text);
         }
 
         [Fact]
-        public void T02_CreditSale()
+        public void CreditSale()
         {
             Assert.Equal(0, Vender(Venda.Select(Grava).ToArray()));
             Assert.Equal(new[] { "DIGITE O NUMERO DO CARTAO", "DATA DE VALIDADE (MM/AA)", "CODIGO DE SEGURANCA", "FORMA DE PAGAMENTO" }, telas.Select(t => t.Split('|')[0]));
@@ -71,7 +71,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T03_DebitSaleOnAPostDatedDate()
+        public void DebitSaleOnAPostDatedDate()
         {
             int iRetorno = -9;
             Responder(() => iRetorno = dtef.VendaDebito("2000", "78", "0"), Grava(Opcao("2 ")), Grava(Enter));
@@ -81,7 +81,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T04_Confirm()
+        public void Confirm()
         {
             Vender();
             Assert.Equal(3, dtef.ConfirmaDebito(new StringBuilder("000001")));
@@ -91,7 +91,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T05_Cancel_ShowsTheSummaryThenCancels()
+        public void Cancel_ShowsTheSummaryThenCancels()
         {
             int iErro = -9, iRetorno = -9;
             Vender();
@@ -104,7 +104,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T06_Reprint()
+        public void Reprint()
         {
             int iSem = -9, iRetorno = -9;
             Responder(() => iSem = dtef.ReimpressaoCupom(), Enter);
@@ -114,7 +114,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T07_SalesSummaryAndInstalments()
+        public void SalesSummaryAndInstalments()
         {
             int iResumo = 0, iParcelas = 0, r1 = -9, r2 = -9;
             Vender();
@@ -125,7 +125,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T08_ReceiptAndLastLog()
+        public void ReceiptAndLastLog()
         {
             string sComprovante, sReduzido;
             Vender(Enter, Enter, Enter, Opcao("3 "), Grava(Opcao("3 ")));
@@ -139,7 +139,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T09_IdentifiesTheAutomation()
+        public void IdentifiesTheAutomation()
         {
             Assert.Equal(0, dtef.IdentificacaoAutomacaoComercial("PDV Teste", "2.0", ""));
             Vender();
@@ -147,7 +147,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T10_SpecialTransactions()
+        public void SpecialTransactions()
         {
             string s;
             Assert.Equal("1234", dtef.TransacaoEspecialDPOS(0, out s));
@@ -156,7 +156,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T11_CardTracks()
+        public void CardTracks()
         {
             string t1, t2, t3;
             Assert.Equal(0, dtef.TransacaoColetaCartao(2, out t1, out t2, out t3));
@@ -165,7 +165,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T12_PrizeRedemptionIsFinalized()
+        public void PrizeRedemptionIsFinalized()
         {
             int iRetorno = -9;
             Responder(() => iRetorno = dtef.ConsultaResgatePremio(), Grava(Enter));
@@ -175,7 +175,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T13_CloseWindow()
+        public void CloseWindow()
         {
             dtef.oForm.Show();
             dtef.thisCloser();
@@ -191,7 +191,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T14_PendingTransactionsMenu()
+        public void PendingTransactionsMenu()
         {
             Vender();
             Assert.Equal(5, Vender(Grava(Tecla(Keys.Escape))));

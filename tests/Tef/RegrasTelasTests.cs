@@ -98,7 +98,7 @@ namespace Beltaro.Tests.Tef
         }
 
         [Fact]
-        public void T15_SemDriver_CadaChamadaResponde11OuVazio()
+        public void SemDriver_CadaChamadaResponde11OuVazio()
         {
             var dtef = new cDtef();
             dtef.setNomeDLL("AUSENTE.DLL");
