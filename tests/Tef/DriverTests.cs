@@ -26,6 +26,8 @@ namespace Beltaro.Tests.Tef
         public DriverTests()
         {
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DPOSDRV.dat"));
+            // An Escape left by an earlier test (EstadoTela is static) would cancel this test's first call.
+            cDtef.EstadoTela = null;
             Instalar();
             dtef.Load();
         }
