@@ -1515,11 +1515,11 @@ namespace AlbeTor
                 // digits fill in from the right as cents. For example, typing 1, 2, 3, 4 shows
                 // 0.01, 0.12, 1.23 and then 12.34.
                 e.Handled = true;
-                if ((KeyAscii == 8 || KeyAscii == Convert.ToChar(Keys.Delete)) && str.Length > 0)
+                if ((KeyAscii == (char)Keys.Back || KeyAscii == Convert.ToChar(Keys.Delete)) && str.Length > 0)
                 {
                     str = str.Substring(0, str.Length - 1);
                 }
-                else if (KeyAscii != 8 && KeyAscii != Convert.ToChar(Keys.Delete))
+                else if (KeyAscii != (char)Keys.Back && KeyAscii != Convert.ToChar(Keys.Delete))
                 {
                     str = str + KeyAscii.ToString();
                 }
@@ -1553,7 +1553,7 @@ namespace AlbeTor
             {
                 e.Handled = true;
                 {
-                    if (Convert.ToInt32(e.KeyCode) == 46 && str.Length > 0)
+                    if (e.KeyCode == Keys.Delete && str.Length > 0)
                     {
                         str = str.Substring(0, str.Length - 1);
                     }
@@ -1667,7 +1667,7 @@ namespace AlbeTor
         {
             // Input stops once eight digits are held, so the largest amount shown is 999999.99;
             // Backspace still corrects it at that length.
-            if (str.Length == 8 && e.KeyChar != 8) 
+            if (str.Length == 8 && e.KeyChar != (char)Keys.Back) 
             {
                 e.Handled = true;
                 return;
@@ -1676,18 +1676,18 @@ namespace AlbeTor
             char KeyAscii = e.KeyChar;
 
             // Digits and Backspace only: the key codes IsNumeric takes are other characters here.
-            if ((KeyAscii >= '0' && KeyAscii <= '9' || KeyAscii == 8) == false)
+            if ((KeyAscii >= '0' && KeyAscii <= '9' || KeyAscii == (char)Keys.Back) == false)
             {
                 e.Handled = true;
             }
             else
             {
                 e.Handled = true;
-                if ((KeyAscii == 8 || KeyAscii == Convert.ToChar(Keys.Delete)) && str.Length > 0)
+                if ((KeyAscii == (char)Keys.Back || KeyAscii == Convert.ToChar(Keys.Delete)) && str.Length > 0)
                 {
                     str = str.Substring(0, str.Length - 1);
                 }
-                else if (KeyAscii != 8 && KeyAscii != Convert.ToChar(Keys.Delete))
+                else if (KeyAscii != (char)Keys.Back && KeyAscii != Convert.ToChar(Keys.Delete))
                 {
                     str = str + KeyAscii.ToString();
                 }
@@ -1720,7 +1720,7 @@ namespace AlbeTor
             {
                 e.Handled = true;
                 {
-                    if (Convert.ToInt32(e.KeyCode) == 46 && str.Length > 0)
+                    if (e.KeyCode == Keys.Delete && str.Length > 0)
                     {
                         str = str.Substring(0, str.Length - 1);
                     }
